@@ -1,0 +1,8 @@
+namespace GarsaTec.Constants;
+
+public enum ViewModeButtonPositionEnum
+{
+    Left,
+    Center,
+    Right
+}

@@ -1,0 +1,8 @@
+namespace GarsaTec.Constants;
+
+public enum ViewModeEnum
+{
+    List,
+    Mini,
+    Grid
+}

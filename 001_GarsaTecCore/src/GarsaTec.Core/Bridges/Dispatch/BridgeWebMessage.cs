@@ -1,0 +1,5 @@
+using System;
+
+namespace GarsaTec.Bridges.Dispatch;
+
+public sealed record BridgeWebMessage(string? Source, Func<string?> ReadText);

@@ -1,0 +1,11 @@
+namespace GarsaTec.Bridges;
+
+public class UpdateProgressBridge
+{
+
+    public static string GetBridgeMessage(double updateProgress)
+    {
+        return BridgeMessage<double>.serialize("updateProgress", updateProgress);
+    }
+
+}

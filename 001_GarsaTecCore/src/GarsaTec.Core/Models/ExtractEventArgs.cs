@@ -1,0 +1,6 @@
+namespace GarsaTec.Models;
+
+public class ExtractEventArgs : EventArgs
+{
+    public int progress { get; set; }
+}

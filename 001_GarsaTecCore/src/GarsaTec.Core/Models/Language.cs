@@ -1,0 +1,6 @@
+namespace GarsaTec.Models;
+
+public class Language
+{
+    public string? languageId { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace GarsaTec.Models.Messages
+{
+    public class ProductDetailMessage
+    {
+        public required string WorkId {get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace GarsaTec.Models;
+
+public class OpenFolder
+{
+    public required string? Path { get; set; }
+}

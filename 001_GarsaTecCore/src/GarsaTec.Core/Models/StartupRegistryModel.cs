@@ -1,0 +1,6 @@
+namespace GarsaTec.Models;
+
+public class StartupRegistryModel
+{
+    public bool enabled { get; set; }
+}

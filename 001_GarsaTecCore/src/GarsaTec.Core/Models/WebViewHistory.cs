@@ -1,0 +1,6 @@
+namespace GarsaTec.Models;
+
+public class WebViewHistory
+{
+    public required string WebViewUri;
+}

@@ -1,0 +1,5 @@
+using GarsaTec.Models;
+
+namespace GarsaTec.ViewModels.Messages;
+
+public sealed record NavigateRequestedMessage(MainWebViewHistory.Tab Tab, string Url);

@@ -1,0 +1,5 @@
+using GarsaTec.Models;
+
+namespace GarsaTec.ViewModels.Messages;
+
+public sealed record OpenTabRequestedMessage(MainWebViewHistory.Tab Tab);

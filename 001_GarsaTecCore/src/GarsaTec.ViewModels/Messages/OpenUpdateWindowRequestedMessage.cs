@@ -1,0 +1,3 @@
+namespace GarsaTec.ViewModels.Messages;
+
+public sealed record OpenUpdateWindowRequestedMessage();

@@ -1,0 +1,7 @@
+namespace GarsaTec.ViewModels;
+
+public sealed record MainWindowSites(
+	string WebDomain,
+	string ChannelDomain,
+	string ViewerDomain,
+	string LibraryBaseUrl);

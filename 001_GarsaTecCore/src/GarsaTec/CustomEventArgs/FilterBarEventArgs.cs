@@ -1,0 +1,13 @@
+using System.Text.Json.Serialization;
+using GarsaTec.Constants.FilterButtonEnum;
+
+namespace GarsaTec.CustomEventArgs;
+public class FilterBarEventArgs
+{
+    [JsonPropertyName("categories")]
+    public FilterButtonFieldEnum[] Categories { get; set; } = [];
+
+
+    [JsonPropertyName("searchQuery")]
+    public string SearchQuery { get; set; } = "";
+}

@@ -1,0 +1,7 @@
+namespace GarsaTec.Models.ApiResponses;
+
+public enum ChannelItemTypeEnum
+{
+    Matome,
+    Talk
+}

@@ -1,0 +1,8 @@
+namespace GarsaTec.Models.ApiResponses;
+
+public enum PurchaseListStatus
+{
+    Success,
+    Unauthorized,
+    Failed
+}

@@ -1,0 +1,8 @@
+namespace GarsaTec.Models
+{
+    public enum DirectoryType
+    {
+        Library,
+        Cache,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarsaTec.Services.Download;
+
+public enum DownloadProgressKind
+{
+    Downloading,
+    Pause
+}

@@ -1,0 +1,10 @@
+namespace GarsaTec.Services.WebView;
+
+// Selects which browser implementation a window gets.
+public enum WebViewKind
+{
+    Main,
+    Login,
+    Update,
+    Download
+}

@@ -1,0 +1,8 @@
+namespace GarsaTec.Utilities;
+
+public enum ActivationTarget
+{
+    MainWindow,
+    LoginWindow,
+    None
+}

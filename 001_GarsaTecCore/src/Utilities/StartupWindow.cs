@@ -1,0 +1,7 @@
+namespace GarsaTec.Utilities;
+
+public enum StartupWindow
+{
+    Main,
+    Login
+}

@@ -1,0 +1,6 @@
+using GarsaTec.Constants;
+using GarsaTec.Properties;
+
+namespace GarsaTec.Components.Library.ViewModeButtons;
+
+public class GridViewModeButton() : ViewModeButton(ViewModeEnum.Grid, Resources.ImageGridStyle);

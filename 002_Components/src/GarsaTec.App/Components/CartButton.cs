@@ -1,0 +1,9 @@
+using GarsaTec.Properties;
+
+namespace GarsaTec.Components;
+
+public class CartButton : DoubleIconButton {
+    public CartButton() : base(24, 24,
+        0, 0,
+        "../Assets/Navigation/icon_cart.png", Resources.OpenCart) { }
+}

@@ -1,0 +1,54 @@
+using CommunityToolkit.Mvvm.DependencyInjection;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Controls;
+using GarsaTec.Constants;
+using GarsaTec.Services.Kvs;
+using GarsaTec.ViewModels;
+using GarsaTec.Views;
+
+namespace GarsaTec.Components;
+
+public sealed partial class LanguageSelectionDialog : ContentDialog
+{
+    private readonly LanguageService _languageService;
+    private LanguageButton _selectedLanguageButton;
+    private LanguageButton[] _buttons;
+
+    public LanguageSelectionDialog()
+    {
+        InitializeComponent();
+        _languageService = new LanguageService();
+        ButtonJp.LanguageCode = LanguageEnum.LanguageEvnelinEnum.Japanese;
+        ButtonEn.LanguageCode = LanguageEnum.LanguageEvnelinEnum.English;
+        ButtonZhCn.LanguageCode = LanguageEnum.LanguageEvnelinEnum.SimplifiedChinese;
+        ButtonZhTw.LanguageCode = LanguageEnum.LanguageEvnelinEnum.TraditionalChinese;
+        ButtonKr.LanguageCode = LanguageEnum.LanguageEvnelinEnum.Korean;
+        _buttons = [ButtonJp, ButtonEn, ButtonZhCn, ButtonZhTw,ButtonKr];
+        foreach (var button in _buttons)
+        {
+            button.Content = LanguageEnum.GetDisplayName(button.LanguageCode);
+        }
+    }
+
+    private void ContentDialog_PrimaryButtonClick(Microsoft.UI.Xaml.Controls.ContentDialog sender, ContentDialogButtonClickEventArgs args)
+    {
+        _languageService.Set(_selectedLanguageButton?.LanguageCode.ToString());
+    }
+
+    private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
+    {
+        var btn = sender as LanguageButton;
+        IsPrimaryButtonEnabled = true;
+        if (_selectedLanguageButton?.LanguageCode == btn.LanguageCode)
+            return;
+
+        if (_selectedLanguageButton != null)
+        {
+            _selectedLanguageButton?.UnSelected();
+        }
+        
+        btn.Selected();
+        _selectedLanguageButton = btn;
+        
+    }
+}

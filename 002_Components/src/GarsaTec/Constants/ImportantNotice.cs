@@ -1,0 +1,7 @@
+namespace GarsaTec.Constants;
+
+public static class ImportantNotice
+{
+    public const bool IsEnabled = false;
+    public static string Suffix => "";
+}

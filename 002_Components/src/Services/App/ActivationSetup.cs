@@ -1,0 +1,6 @@
+namespace GarsaTec.Services.App;
+
+public interface IActivationSetup
+{
+    void ApplyActivationSetup();
+}

@@ -1,0 +1,12 @@
+namespace GarsaTec.Services.Kvs.WindowSize
+{
+    /// <summary>
+    /// ダウンロードウィンドウのサイズ
+    /// </summary>
+    public class DownloadWindowSizeService : BaseWindowSizeService
+    {
+        public DownloadWindowSizeService() : base("downloadWindowSize")
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace GarsaTec.Services.Kvs.WindowSize
+{
+    /// <summary>
+    /// メインウィンドウのサイズ
+    /// </summary>
+    public class MainWindowSizeService : BaseWindowSizeService
+    {
+        public MainWindowSizeService() : base("mainWindowSize")
+        {
+        }
+    }
+}
