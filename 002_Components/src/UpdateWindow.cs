@@ -73,7 +73,7 @@ public partial class UpdateWindow : Window, IActivationSetup
         RegisterViewModelMessages();
 
         UpdateWebView.Source = new Uri(ConstantValues.BaseUrl + "update");
-        WebViewFactory.Configure(UpdateWebView, WebViewKind.Simple);
+        WebViewFactory.Configure(UpdateWebView, WebViewKind.Update);
         UpdateWebView.Loaded += UpdateWebView_OnLoaded;
 
         _outbound = WebViewBridgeOutbound.Create(UpdateWebView, "UpdateWindow");
@@ -154,7 +154,7 @@ public partial class UpdateWindow : Window, IActivationSetup
     private async Task InitializeWebViewAsync()
     {
         await UpdateWebView.EnsureCoreWebView2Async();
-        WebViewFactory.MapInnerHtml(UpdateWebView.CoreWebView2, WebViewKind.Simple);
+        WebViewFactory.MapInnerHtml(UpdateWebView.CoreWebView2, WebViewKind.Update);
         WebViewFactory.AttachBridge(
             this, UpdateWebView.CoreWebView2, _bridgeDispatcher);
         _viewModel.OnWebViewReady();
@@ -196,13 +196,13 @@ public partial class UpdateWindow : Window, IActivationSetup
     {
         var (title, message) = reason switch
         {
-            UpdateIncompleteEnum.Cancelled => (
+            UpdateIncompleteEnum.Canceled => (
                 Resources.CancelTitle,
                 Resources.Canceled + "\n" + Resources.AskDownloadRetry),
             UpdateIncompleteEnum.Error => (
                 Resources.Error,
                 Resources.AnErrorHasOccurred + "\n" + Resources.AskDownloadRetry),
-            UpdateIncompleteEnum.ChecksumMismatch => (
+            UpdateIncompleteEnum.ChecksumMismatchError => (
                 Resources.ChecksumNotMatch,
                 Resources.ChecksumNotMatchMessage + "\n" + Resources.AskDownloadRetry),
             _ => ("", "")

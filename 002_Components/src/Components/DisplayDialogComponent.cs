@@ -42,6 +42,27 @@ namespace GarsaTec.Components
         }
         
         /// <summary>
+        /// 確認のダイアログを表示し、押されたボタンの処理を呼ぶ。
+        /// </summary>
+        public static void DisplayDialog(XamlRoot xamlRoot, string title, string message, Action? onPrimaryButtonClick = null, Action? onSecondaryButtonClick = null, Action? onCloseButtonClick = null)
+        {
+            TaskObserver.WaitAndReportAsync(DisplayDialogAsync(xamlRoot, title, message, onPrimaryButtonClick, onSecondaryButtonClick, onCloseButtonClick),
+                error => Logger.Error(error, "確認のダイアログの表示に失敗しました"));
+        }
+
+        private static async Task DisplayDialogAsync(XamlRoot xamlRoot, string title, string message, Action? onPrimaryButtonClick, Action? onSecondaryButtonClick, Action? onCloseButtonClick)
+        {
+            var result = await DisplaySimpleDialog(xamlRoot, title, message);
+            var action = result switch
+            {
+                ContentDialogResult.Primary => onPrimaryButtonClick,
+                ContentDialogResult.Secondary => onSecondaryButtonClick,
+                _ => onCloseButtonClick
+            };
+            action?.Invoke();
+        }
+
+        /// <summary>
         /// 確認のダイアログを表示する。
         /// </summary>
         public static async Task DisplayDialogAsync(XamlRoot xamlRoot, string title, string message, string afterTitle, string afterMessage, Action? action, Action? afterAction)

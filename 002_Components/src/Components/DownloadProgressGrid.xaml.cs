@@ -2,7 +2,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using GarsaTec.Utilities;
-using GarsaTec.Utilities.Image;
 
 namespace GarsaTec.Components
 {

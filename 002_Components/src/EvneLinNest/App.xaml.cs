@@ -33,7 +33,7 @@ using GarsaTec.Services.WebView;
 using Microsoft.UI.Dispatching;
 using Microsoft.Windows.AppLifecycle;
 using GarsaTec.Utilities;
-using GarsaTec.Utilities.DownloadProgress;
+using static GarsaTec.Utilities.DownloadProgress;
 using H.NotifyIcon;
 using WinRT.Interop;
 
@@ -114,7 +114,7 @@ public partial class App : Application
 
         if (AppSettingsService.Instance?.Vite != null)
             AppSettingsService.Instance.Vite.UseVite =
-                BuildConfigPolicy.ResolveUseVite(AppSettingsService.Instance.Vite.UseVite);
+                BuildConfigPolicy.ResolveUseVite(AppSettingsService.Instance.Vite.UseVite, BuildConfigPolicy.IsDebugBuild);
 
         if (AppSettingsService.Instance?.Http is { } httpSettings)
         {
@@ -272,8 +272,8 @@ public partial class App : Application
             case DownloadPipelineNotice.DownloadText text:
                 _bottomBar?.DownloadProgressGrid.SetDownloadText(
                     text.Text,
-                    text.Kind == DownloadProgressKind.Indeterminate
-                        ? ProgressEnum.Indeterminate
+                    text.Kind == DownloadProgressKind.Pause
+                        ? ProgressEnum.Pause
                         : ProgressEnum.Downloading,
                     text.Percent);
                 break;
@@ -525,10 +525,10 @@ public partial class App : Application
                 var target = ActivationRequestPolicy.Decide(_mWindow != null, _lWindow != null);
                 switch (target)
                 {
-                    case ActivationTarget.Main:
+                    case ActivationTarget.MainWindow:
                         WindowPresenter.ShowAgain(_mWindow!);
                         break;
-                    case ActivationTarget.Login:
+                    case ActivationTarget.LoginWindow:
                         WindowPresenter.Open(_lWindow!);
                         break;
                     case ActivationTarget.None:
@@ -642,6 +642,19 @@ public partial class App : Application
         return Pipeline.Tasks;
     }
 
+    /// <summary>
+    /// ダウンロード一覧の画面へ、パイプラインの通知・キュー・付加情報の読み口を渡す。
+    /// </summary>
+    internal ViewModels.DownloadWindowDependencies CreateDownloadWindowDependencies()
+    {
+        return new ViewModels.DownloadWindowDependencies
+        {
+            Notices = Pipeline.Notices,
+            GetTasks = GetDownloadTasks,
+            GetProductRecords = ProductRecords.GetAll
+        };
+    }
+
     private void OnProcessExit(object? sender, EventArgs e)
     {
         // 遅延保存中の設定を、プロセス終了前に確定する。
@@ -669,7 +682,7 @@ public partial class App : Application
     private async Task LaunchAsync()
     {
         var launchFailurePoint = E2EOverrides.LaunchFailurePoint;
-        E2EOverrides.ThrowIfLaunchFailureInjected(launchFailurePoint, LaunchFailurePoint.OnLaunched);
+        E2EOverrides.ThrowIfLaunchFailureInjected(launchFailurePoint, LaunchFailurePoint.Start);
 
         _firebaseAnalytics?.LogEvent("app_started", new Dictionary<string, object>
         {

@@ -1,5 +1,5 @@
 using System.Text.Json.Serialization;
-using GarsaTec.Constants.FilterButtonEnum;
+using static GarsaTec.Constants.FilterButtonEnum;
 
 namespace GarsaTec.CustomEventArgs;
 public class FilterBarEventArgs

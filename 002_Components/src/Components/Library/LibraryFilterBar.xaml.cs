@@ -18,8 +18,8 @@ public sealed partial class LibraryFilterBar : UserControl
     // 4.3 ライブラリ画面上のフィルターボタンのフィールド名
     private readonly FilterButtonFieldEnum[] _fields =
     [
-        FilterButtonFieldEnum.RedPointedPeopleFilter, FilterButtonFieldEnum.LovePointedPeopleFilter, FilterButtonFieldEnum.PlsureRatedFilter,
-        FilterButtonFieldEnum.HatePointedSealFilter, FilterButtonFieldEnum.PurchaseRatedFilter, FilterButtonFieldEnum.RatedFilter
+        FilterButtonFieldEnum.All, FilterButtonFieldEnum.Game, FilterButtonFieldEnum.Comic,
+        FilterButtonFieldEnum.Video, FilterButtonFieldEnum.Voice, FilterButtonFieldEnum.Etc
     ];
 
     private readonly List<FilterButton> _filterButtons = new();

@@ -5,5 +5,5 @@ namespace GarsaTec.Components;
 public class BrowserNextButton : BrowserIconButton {
     public BrowserNextButton() : base(38, 38,
         0, 0,
-        "../Assets/Navigation/icon_next.png", Resources.NextPage) { }
+        "../Assets/Navigation/icon_next.png", Properties.Resources.NextPage) { }
 }

@@ -4,9 +4,7 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using NLog;
-using GarsaTec.Message.Notify;
 using GarsaTec.ViewModels;
-using GarsaTec.Views;
 
 namespace GarsaTec.Components;
 

@@ -4,7 +4,6 @@ using Microsoft.UI.Xaml.Controls;
 using GarsaTec.Constants;
 using GarsaTec.Services.Kvs;
 using GarsaTec.ViewModels;
-using GarsaTec.Views;
 
 namespace GarsaTec.Components;
 
@@ -18,11 +17,11 @@ public sealed partial class LanguageSelectionDialog : ContentDialog
     {
         InitializeComponent();
         _languageService = new LanguageService();
-        ButtonJp.LanguageCode = LanguageEnum.LanguageEvnelinEnum.Japanese;
-        ButtonEn.LanguageCode = LanguageEnum.LanguageEvnelinEnum.English;
-        ButtonZhCn.LanguageCode = LanguageEnum.LanguageEvnelinEnum.SimplifiedChinese;
-        ButtonZhTw.LanguageCode = LanguageEnum.LanguageEvnelinEnum.TraditionalChinese;
-        ButtonKr.LanguageCode = LanguageEnum.LanguageEvnelinEnum.Korean;
+        ButtonJp.LanguageCode = LanguageEnum.LanguageEvnelinEnum.ja_JP;
+        ButtonEn.LanguageCode = LanguageEnum.LanguageEvnelinEnum.en_US;
+        ButtonZhCn.LanguageCode = LanguageEnum.LanguageEvnelinEnum.zh_CN;
+        ButtonZhTw.LanguageCode = LanguageEnum.LanguageEvnelinEnum.zh_TW;
+        ButtonKr.LanguageCode = LanguageEnum.LanguageEvnelinEnum.ko_KR;
         _buttons = [ButtonJp, ButtonEn, ButtonZhCn, ButtonZhTw,ButtonKr];
         foreach (var button in _buttons)
         {

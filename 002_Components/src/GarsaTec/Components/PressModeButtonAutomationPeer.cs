@@ -8,6 +8,11 @@ public class PressModeButtonAutomationPeer : FrameworkElementAutomationPeer, Mic
 {
     private PressModeButton _owner;
 
+    public PressModeButtonAutomationPeer(PressModeButton owner) : base(owner)
+    {
+        _owner = owner;
+    }
+
     protected override object GetPatternCore(PatternInterface patternInterface)
     {
         switch (patternInterface)

@@ -9,11 +9,11 @@ public static class FilterButtonText
         return field switch
         {
             FilterButtonEnum.FilterButtonFieldEnum.All => Resources.All,
-            FilterButtonEnum.FilterButtonFieldEnum.Games => Resources.Games,
-            FilterButtonEnum.FilterButtonFieldEnum.Images => Resources.Images,
+            FilterButtonEnum.FilterButtonFieldEnum.Game => Resources.Games,
+            FilterButtonEnum.FilterButtonFieldEnum.Comic => Resources.Images,
             FilterButtonEnum.FilterButtonFieldEnum.Video => Resources.Video,
-            FilterButtonEnum.FilterButtonFieldEnum.Audio => Resources.Audio,
-            FilterButtonEnum.FilterButtonFieldEnum.Others => Resources.Misc,
+            FilterButtonEnum.FilterButtonFieldEnum.Voice => Resources.Audio,
+            FilterButtonEnum.FilterButtonFieldEnum.Etc => Resources.Misc,
             _ => ""
         };
     }

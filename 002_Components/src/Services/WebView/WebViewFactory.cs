@@ -8,7 +8,7 @@ using NLog;
 using GarsaTec.Bridges.Dispatch;
 using GarsaTec.Constants;
 using GarsaTec.Utilities;
-using GarsaTec.Utilities.UriUtil;
+using static GarsaTec.Utilities.UriUtil;
 
 namespace GarsaTec.Services.WebView
 {
@@ -105,11 +105,11 @@ namespace GarsaTec.Services.WebView
             {
                 switch (NavigationPolicy.ClassifyNavigation(kind, e.Uri, useVite))
                 {
-                    case NavigationAction.OpenInBrowser:
+                    case NavigationAction.OpenExternal:
                         e.Cancel = true;
                         WebViewExternalLauncher.OpenExternalBrowser(e.Uri);
                         break;
-                    case NavigationAction.Cancel:
+                    case NavigationAction.Block:
                         e.Cancel = true;
                         Logger.Warn($"許可外の遷移を止めました: {LogPolicy.RedactUrl(e.Uri)}");
                         break;
@@ -126,13 +126,13 @@ namespace GarsaTec.Services.WebView
                     kind, e.Uri, routing?.GetLanguageCode ?? NoLanguageCode);
                 switch (decision.Action)
                 {
-                    case NavigationPolicy.NewWindowAction.OpenInBrowser:
+                    case NavigationPolicy.NewWindowAction.OpenExternalBrowser:
                         WebViewExternalLauncher.OpenExternalBrowser(decision.Url);
                         break;
                     case NavigationPolicy.NewWindowAction.OpenExternal:
                         WebViewExternalLauncher.OpenExternal(decision.Url);
                         break;
-                    case NavigationPolicy.NewWindowAction.NewWindowInApp:
+                    case NavigationPolicy.NewWindowAction.NavigateInApp:
                         routing!.NewWindowInApp.Invoke(decision.Url);
                         break;
                     default:

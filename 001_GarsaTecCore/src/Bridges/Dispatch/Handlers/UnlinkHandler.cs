@@ -34,6 +34,6 @@ public sealed class UnlinkHandler : ICommandHandler
         record.DownloadPath = null;
         _records.Upsert(record);
         await _dialogs.ShowInfoAsync(BridgeText.Unlinked);
-        AdditionalInfoSync.Post(_responder, _records.GetAll(), broadcast: true);
+        AdditionalInfoSync.Post(_responder, _records.GetAll(), skipEmpty: true);
     }
 }

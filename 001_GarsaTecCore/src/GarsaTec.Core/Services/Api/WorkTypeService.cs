@@ -1,7 +1,7 @@
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text.Json;
-using GarsaTec.Constants.LanguageEnum;
+using static GarsaTec.Constants.LanguageEnum;
 using GarsaTec.Models;
 using GarsaTec.Models.ApiResponses;
 using GarsaTec.Services.AppSettings;

@@ -66,11 +66,11 @@ public sealed partial class DownloadConfirmDialog : ContentDialog
     {
         var freeSpaceText =
             $"{FormatBytes.Execute(diskFreeSpace.FreeSpace)} ({diskFreeSpace.Drive.DriveLetter})";
-        if (diskFreeSpace.Drive.DirectoryType == DirectoryType.LibraryDirectory)
+        if (diskFreeSpace.Drive.DirectoryType == DirectoryType.Library)
         {
             LibraryFreeDiskText.Text = freeSpaceText;
         }
-        else if (diskFreeSpace.Drive.DirectoryType == DirectoryType.CacheDirectory)
+        else if (diskFreeSpace.Drive.DirectoryType == DirectoryType.Cache)
         {
             CacheFreeDiskText.Text = $"{freeSpaceText} : {_cacheText}";
         }

@@ -19,7 +19,7 @@ public class FilterButton : Button
     private bool _active;
     private readonly ViewModeButtonPositionEnum _position;
     private FilterButtonEnum.FilterButtonFieldEnum _field =
-        FilterButtonEnum.FilterButtonFieldEnum.User;
+        FilterButtonEnum.FilterButtonFieldEnum.Null;
 
     protected FilterButton(ViewModeButtonPositionEnum position)
     {
@@ -59,15 +59,15 @@ public class FilterButton : Button
     {
         switch (_position)
         {
-            case ViewModeButtonPositionEnum.Leftmost:
+            case ViewModeButtonPositionEnum.Left:
                 CornerRadius = new CornerRadius(2, 0, 0, 2);
                 BorderThickness = new Thickness(1, 1, 0, 1);
                 break;
-            case ViewModeButtonPositionEnum.Middle:
+            case ViewModeButtonPositionEnum.Center:
                 CornerRadius = new CornerRadius(0, 0, 0, 0);
                 BorderThickness = new Thickness(0, 1, 0, 1);
                 break;
-            case ViewModeButtonPositionEnum.Rightmost:
+            case ViewModeButtonPositionEnum.Right:
                 CornerRadius = new CornerRadius(0, 2, 2, 0);
                 BorderThickness = new Thickness(0, 1, 1, 1);
                 break;
@@ -127,11 +127,11 @@ public class FilterButton : Button
 public class LeftFilterButton : FilterButton
 {
     public LeftFilterButton()
-        : base(ViewModeButtonPositionEnum.Leftmost) { }
+        : base(ViewModeButtonPositionEnum.Left) { }
 }
 
 public class RightFilterButton : FilterButton
 {
     public RightFilterButton()
-        : base(ViewModeButtonPositionEnum.Rightmost) { }
+        : base(ViewModeButtonPositionEnum.Right) { }
 }

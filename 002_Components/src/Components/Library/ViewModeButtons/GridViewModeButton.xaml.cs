@@ -3,4 +3,4 @@ using GarsaTec.Properties;
 
 namespace GarsaTec.Components.Library.ViewModeButtons;
 
-public class GridViewModeButton() : ViewModeButton(ViewModeEnum.Grid, Resources.ImageGridStyle);
+public class GridViewModeButton() : ViewModeButton(ViewModeEnum.Grid, Properties.Resources.ImageGridStyle);

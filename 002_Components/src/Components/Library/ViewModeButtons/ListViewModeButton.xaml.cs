@@ -3,4 +3,4 @@ using GarsaTec.Properties;
 
 namespace GarsaTec.Components.Library.ViewModeButtons;
 
-public class ListViewModeButton() : ViewModeButton(ViewModeEnum.List, Resources.BasicListStyle);
+public class ListViewModeButton() : ViewModeButton(ViewModeEnum.List, Properties.Resources.BasicListStyle);

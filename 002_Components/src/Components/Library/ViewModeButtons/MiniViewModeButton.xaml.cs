@@ -3,4 +3,4 @@ using GarsaTec.Properties;
 
 namespace GarsaTec.Components.Library.ViewModeButtons;
 
-public class MiniViewModeButton() : ViewModeButton(ViewModeEnum.Mini, Resources.TextListStyle);
+public class MiniViewModeButton() : ViewModeButton(ViewModeEnum.Mini, Properties.Resources.TextListStyle);

@@ -16,7 +16,7 @@ public static class WindowPresenter
 
     public static void Open(Window window)
     {
-        if (Mode == WindowShowMode.Kiosk)
+        if (Mode == WindowShowMode.ShowWithoutActivation)
         {
             PreventActivation(window);
             window.AppWindow.Show(false);
@@ -34,7 +34,7 @@ public static class WindowPresenter
 
     public static void ShowAgain(Window window)
     {
-        if (Mode == WindowShowMode.Kiosk)
+        if (Mode == WindowShowMode.ShowWithoutActivation)
         {
             PreventActivation(window);
             window.AppWindow.Show(false);

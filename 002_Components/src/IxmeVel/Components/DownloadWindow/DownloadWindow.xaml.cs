@@ -49,7 +49,7 @@ public partial class DownloadWindow : Window, IActivationSetup
         appWindow.Changed += DownloadWindow_Changed;
 
         DownloadWebView.Source = new Uri(ConstantValues.BaseUrl + "downloads");
-        WebViewFactory.Configure(DownloadWebView, WebViewKind.DownloadWindow);
+        WebViewFactory.Configure(DownloadWebView, WebViewKind.Download);
         DownloadWebView.Loaded += DownloadWebView_OnLoaded;
 
         RegisterViewModelMessages();
@@ -179,7 +179,7 @@ public partial class DownloadWindow : Window, IActivationSetup
     private async System.Threading.Tasks.Task InitializeWebViewAsync()
     {
         await DownloadWebView.EnsureCoreWebView2Async();
-        WebViewFactory.MapInnerHtml(DownloadWebView.CoreWebView2, WebViewKind.DownloadWindow);
+        WebViewFactory.MapInnerHtml(DownloadWebView.CoreWebView2, WebViewKind.Download);
 
         _viewModel.OnWebViewReady();
         WebViewFactory.AttachBridge(this, DownloadWebView.CoreWebView2, _bridgeDispatcher);

@@ -67,7 +67,7 @@ public class WakeUpWindow
     /// <param name="hWnd">対象のウィンドウハンドル</param>
     public static void Restore(IntPtr hWnd)
     {
-        if (WindowPresenter.Mode == WindowShowMode.Kiosk)
+        if (WindowPresenter.Mode == WindowShowMode.ShowWithoutActivation)
         {
             ShowWindowAsync(hWnd, SW_SHOWNOACTIVATE);
 
@@ -83,7 +83,7 @@ public class WakeUpWindow
     /// <param name="hWnd">ウィンドウハンドル</param>
     public static void Show(IntPtr hWnd)
     {
-        if (WindowPresenter.Mode == WindowShowMode.Kiosk)
+        if (WindowPresenter.Mode == WindowShowMode.ShowWithoutActivation)
         {
             ShowWindowAsync(hWnd, SW_SHOWNA);
 

@@ -30,8 +30,8 @@ namespace GarsaTec.Bridges.Dispatch.Handlers
         {
             var path = request.GetData<OpenDirectoryMessage>().Path;
 
-            if (!pathPolicy.IsAllowedBridgePath(path, allowUnderDownloadsDirectory: true, checkLandDlFile: true,
-                    builtInCommand: Command)
+            if (!pathPolicy.IsAllowedBridgePath(path, includeCache: true, allowRootItself: true,
+                    command: Command)
                 || !BridgePathGuard.TryNormalize(path, out var directoryPath))
             {
                 return Task.CompletedTask;

@@ -1,12 +1,9 @@
 using System.IO;
 using System.Xml;
 using NLog;
-using GarsaTec.Constants.LanguageEnum;
-using GarsaTec.Exceptions;
-using GarsaTec.Models.Games;
+using static GarsaTec.Constants.LanguageEnum;
 using GarsaTec.Models.Messages;
 using GarsaTec.Services.AppSettings;
-using GarsaTec.Services.Decompressor;
 using GarsaTec.Services.Kvs;
 using GarsaTec.Utilities;
 

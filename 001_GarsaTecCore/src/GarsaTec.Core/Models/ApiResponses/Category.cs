@@ -1,0 +1,6 @@
+namespace GarsaTec.Models.ApiResponses
+{
+    public class Category
+    {
+    }
+}

@@ -1,0 +1,5 @@
+namespace GarsaTec.Models.ApiResponses;
+
+public class RentalInfo
+{
+}
