@@ -1,6 +1,8 @@
 using System.Runtime.CompilerServices;
 using GarsaTec.Services.AppSettings;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace GarsaTec.Core.Tests;
 
 /// <summary>

@@ -42,7 +42,7 @@ namespace GarsaTec.Services.Http
         /// <summary>
         /// 本体の HTTP 動作
         /// </summary>
-        private static HttpMessageHandler DefaultPrimaryHandler() => new HttpClientHandler
+        internal static HttpMessageHandler DefaultPrimaryHandler() => new HttpClientHandler
         {
             // 転送はリダイレクトの都度に転送先を見直すため、自動では辿らない
             AllowAutoRedirect = false,
