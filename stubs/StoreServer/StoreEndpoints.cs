@@ -208,14 +208,23 @@ internal static class StoreEndpoints
             return Results.Redirect($"{host.Url("download")}serve/{workno}/{fileName}");
         });
 
-        app.MapGet("/download/serve/{workno}/{fileName}", (HttpContext ctx, string workno, string fileName) =>
+        app.MapGet("/download/serve/{workno}/{fileName}", async (HttpContext ctx, string workno, string fileName) =>
         {
             if (!state.AllowsDownload(ctx.Request.Cookies[DownloadCookie], workno) || state.FindWork(workno) is not { } work)
                 return Results.StatusCode(403);
             var file = state.ArchiveOf(work).FirstOrDefault(f => f.Name == fileName);
-            return file.Bytes == null
-                ? Results.NotFound()
-                : Results.File(file.Bytes, "application/octet-stream", enableRangeProcessing: true);
+            if (file.Bytes == null)
+                return Results.NotFound();
+            if (state.FileDelayOf(fileName) is not { } delay)
+                return Results.File(file.Bytes, "application/octet-stream", enableRangeProcessing: true);
+            // 半分送って止まる
+            var half = file.Bytes.Length / 2;
+            ctx.Response.ContentLength = file.Bytes.Length;
+            await ctx.Response.Body.WriteAsync(file.Bytes.AsMemory(0, half));
+            await ctx.Response.Body.FlushAsync();
+            await Task.Delay(delay);
+            await ctx.Response.Body.WriteAsync(file.Bytes.AsMemory(half));
+            return Results.Empty;
         });
 
         // --- 体験版 (trialDomain): ファイルをそのまま返す ---

@@ -116,6 +116,7 @@ public sealed class StoreState(StoreData data)
     private readonly ConcurrentDictionary<string, (string CustomerId, string State)> _idTokens = new();
     private readonly ConcurrentDictionary<string, string> _downloadTokens = new();
     private readonly ConcurrentDictionary<string, bool> _failingFiles = new();
+    private readonly ConcurrentDictionary<string, TimeSpan> _fileDelays = new();
     private readonly ConcurrentDictionary<string, IReadOnlyList<(string Name, byte[] Bytes)>> _archives = new();
 
     public StoreData Data { get; } = data;
@@ -141,6 +142,26 @@ public sealed class StoreState(StoreData data)
     }
 
     internal bool IsFileFailing(string fileName) => _failingFiles.ContainsKey(fileName);
+
+    /// <summary>ファイルを半分送ったところで <paramref name="delay"/> だけ止める(一時停止の確かめ用)。null で戻す</summary>
+    public void SetFileDelay(string fileName, TimeSpan? delay)
+    {
+        if (delay is { } d)
+            _fileDelays[fileName] = d;
+        else
+            _fileDelays.TryRemove(fileName, out _);
+    }
+
+    internal TimeSpan? FileDelayOf(string fileName) => _fileDelays.TryGetValue(fileName, out var d) ? d : null;
+
+    /// <summary>製品版の書庫のファイルを差し替える。null で組み立てた書庫に戻す</summary>
+    public void SetArchive(string workno, IReadOnlyList<(string Name, byte[] Bytes)>? files)
+    {
+        if (files == null)
+            _archives.TryRemove(workno, out _);
+        else
+            _archives[workno] = files;
+    }
 
     internal Customer? CustomerOfSession(string? sid) =>
         sid != null && _sessions.TryGetValue(sid, out var customerId) ? FindCustomer(customerId) : null;

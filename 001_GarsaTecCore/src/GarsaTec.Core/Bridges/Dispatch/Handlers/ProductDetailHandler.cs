@@ -14,7 +14,7 @@ public sealed class ProductDetailHandler(IBridgeResponder responder, IBridgeApi 
         GarsaTec.Models.ApiResponses.ProductDetail detail = await api.GetProductDetailAsync(message.WorkId);
 
         // 価格改定だけの配信は最終更新日に含めない
-        IEnumerable<DateTime> releaseDates = (await api.GetProductRevisionsAsync(message.WorkId))
+        IEnumerable<DateTime> releaseDates = (await api.GetProductRevisionsAsync(message.WorkId) ?? [])
             .Where(x => !(x.ContentUpdateType ?? []).Any(type => type == "価格改定"))
             .Select(x => x.ReleaseDate)
             .OfType<string>()
