@@ -3,6 +3,7 @@ using System.IO;
 using NLog;
 using NLog.Config;
 using NLog.Targets;
+using GarsaTec.Services.AppSettings;
 
 namespace GarsaTec.Utilities
 {
@@ -17,14 +18,9 @@ namespace GarsaTec.Utilities
         public static void Apply(bool isDebug)
         {
             var directory = LaunchFailure.LogDirectory(
-                Environment.GetEnvironmentVariable("NEST_E2E_DATA_DIR"),
+                Environment.GetEnvironmentVariable(InstallPathService.DataDirectoryOverrideVariable),
                 Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
-            var file = new FileTarget("file")
-            {
-                FileName = Path.Combine(directory, "nest.log"),
-                ArchiveAboveSize = 10 * 1024 * 1024,
-                MaxArchiveFiles = 5,
-            };
+            var file = new FileTarget("file") { FileName = Path.Combine(directory, "nest.log") };
             var configuration = new LoggingConfiguration();
             configuration.AddRule(isDebug ? LogLevel.Debug : LogLevel.Info, LogLevel.Fatal, file);
             LogManager.Configuration = configuration;
