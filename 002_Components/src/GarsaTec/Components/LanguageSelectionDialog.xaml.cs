@@ -16,6 +16,9 @@ public sealed partial class LanguageSelectionDialog : ContentDialog
     public LanguageSelectionDialog()
     {
         InitializeComponent();
+        // 言語を選ぶまで確定できない(選ぶと ButtonBase_OnClick で有効にする)
+        PrimaryButtonText = Properties.Resources.OK;
+        IsPrimaryButtonEnabled = false;
         _languageService = new LanguageService();
         ButtonJp.LanguageCode = LanguageEnum.LanguageEvnelinEnum.ja_JP;
         ButtonEn.LanguageCode = LanguageEnum.LanguageEvnelinEnum.en_US;
