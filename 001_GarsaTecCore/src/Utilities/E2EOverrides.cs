@@ -43,7 +43,13 @@ public static class E2EOverrides
     {
         if (hash is null)
             return null;
-        return (_, certificate, _, _) => certificate is not null &&
+        return (_, certificate, _, _) => IsTrustedCertificate(certificate, hash);
+    }
+
+    /// <summary>証明書の SHA-256 が指定のハッシュと一致するか(大文字小文字は問わない)。</summary>
+    public static bool IsTrustedCertificate(X509Certificate? certificate, string hash)
+    {
+        return certificate is not null &&
             string.Equals(certificate.GetCertHashString(HashAlgorithmName.SHA256), hash, StringComparison.OrdinalIgnoreCase);
     }
 

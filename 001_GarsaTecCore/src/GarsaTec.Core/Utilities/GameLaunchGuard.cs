@@ -23,7 +23,7 @@ public static class GameLaunchGuard
         {
             var directory = Path.TrimEndingDirectorySeparator(Path.GetFullPath(gameDirectory));
             var resolved = Path.GetFullPath(exePath, directory);
-            if (!resolved.StartsWith(directory + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) ||
+            if (!FileSystemEntries.IsUnder(directory, resolved) ||
                 !string.Equals(Path.GetExtension(resolved), ".exe", StringComparison.OrdinalIgnoreCase) ||
                 !File.Exists(resolved))
                 return false;

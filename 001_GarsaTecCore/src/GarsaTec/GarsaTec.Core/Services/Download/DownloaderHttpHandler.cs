@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Http;
-using System.Security.Cryptography;
 using GarsaTec.Utilities;
 
 namespace GarsaTec.Services.Download;
@@ -30,8 +29,7 @@ public static class DownloaderHttpHandler
         if (hash is not null)
         {
             handler.SslOptions.RemoteCertificateValidationCallback = (_, certificate, _, _) =>
-                certificate is not null &&
-                string.Equals(certificate.GetCertHashString(HashAlgorithmName.SHA256), hash, StringComparison.OrdinalIgnoreCase);
+                E2EOverrides.IsTrustedCertificate(certificate, hash);
         }
         return handler;
     }
