@@ -34,7 +34,8 @@ public class DownloadTests : IAsyncLifetime
 
     private readonly List<JsonElement> _posted = [];
     private readonly List<DownloadPipelineNotice> _notices = [];
-    private readonly WindowParts _parts = new();
+    private readonly FakeDialogs _dialogs = new();
+    private readonly FakeHost _libraryWindow = new();
     private readonly string _cache = TestEnvironment.NewFolder("cache");
     private readonly string _library = TestEnvironment.NewFolder("library");
     private StoreServerHost _host = null!;
@@ -91,7 +92,7 @@ public class DownloadTests : IAsyncLifetime
     public async Task StartDownload_confirms_then_the_work_is_downloaded_extracted_and_recorded()
     {
         await Send(LibraryDispatcher(), "startDownload", await MessageAsync());
-        var (download, category) = Assert.Single(_parts.Confirms);
+        var (download, category) = Assert.Single(_libraryWindow.Confirms);
         Assert.Equal("Voice", category);
 
         _queue.Add(DownloadWorkTask.ConvertMessage(download, category)); // 確認ダイアログの「次へ」
@@ -154,8 +155,8 @@ public class DownloadTests : IAsyncLifetime
 
         await Send(LibraryDispatcher(), "startDownload", message);
 
-        Assert.Empty(_parts.Confirms);
-        Assert.Equal(info is { } text ? [text] : [], _parts.Infos);
+        Assert.Empty(_libraryWindow.Confirms);
+        Assert.Equal(info is { } text ? [text] : [], _dialogs.Shown);
     }
 
     [Theory]
@@ -182,7 +183,7 @@ public class DownloadTests : IAsyncLifetime
     {
         var outbound = BridgeOutbound.ForWindow("MainWindow", () => Page, Post);
         return BridgeDispatcher.ForWindow("MainWindow", outbound)
-            .RegisterAll(LibraryWindowHandlers.Create(outbound, _parts, _parts, _queue, _parts, () => { }));
+            .RegisterAll(LibraryWindowHandlers.Create(outbound, _dialogs, new FakeFolderPicker(), _queue, _libraryWindow, () => { }));
     }
 
     private static async Task Send(BridgeDispatcher dispatcher, string command, object data)
@@ -290,35 +291,5 @@ public class DownloadTests : IAsyncLifetime
             pipeline.ClearDuplicatedTask(task.DownloadWork.WorkNumber);
             pipeline.Enqueue(task);
         }
-    }
-
-    /// <summary>ウィンドウの WinUI の部品(ダイアログ、フォルダ選択、ウィンドウ)</summary>
-    private sealed class WindowParts : IBridgeDialogs, IFolderPicker, ILibraryWindowHost
-    {
-        public List<(DownloadMessage, string)> Confirms { get; } = [];
-        public List<BridgeText> Infos { get; } = [];
-
-        public Task ShowDownloadConfirmAsync(DownloadMessage download, string categoryName)
-        {
-            Confirms.Add((download, categoryName));
-            return Task.CompletedTask;
-        }
-
-        public Task ShowInfoAsync(BridgeText text, string? detail = null)
-        {
-            Infos.Add(text);
-            return Task.CompletedTask;
-        }
-
-        public Task<bool> ConfirmAsync(BridgeText text, string? detail = null) => Task.FromResult(true);
-        public Task<bool> ConfirmOverwriteAsync(string destinationDirectory) => Task.FromResult(true);
-        public Task<string?> PickFolderAsync() => Task.FromResult<string?>(null);
-        public void ApplyLanguage(string languageCode) { }
-        public void RefreshTitleBarRegions() { }
-        public void ShowSyncProgress() { }
-        public void HideSyncProgress() { }
-        public void Navigate(string url) { }
-        public void StartGame(string exePath, string gameDirectory, string workId, string localEmulatorGuid) { }
-        public Task<GameExeSelection> SelectGameExeAsync(IReadOnlyList<string> exeFiles) => throw new NotSupportedException();
     }
 }

@@ -387,32 +387,6 @@ public class LibraryCommandsTests
         Assert.Empty(_posted);
     }
 
-    private sealed class FakeDialogs : IBridgeDialogs
-    {
-        public List<BridgeText> Shown { get; } = new();
-
-        public Task<bool> ConfirmAsync(BridgeText text, string? detail = null)
-        {
-            Shown.Add(text);
-            return Task.FromResult(true);
-        }
-
-        public Task ShowInfoAsync(BridgeText text, string? detail = null)
-        {
-            Shown.Add(text);
-            return Task.CompletedTask;
-        }
-
-        public Task<bool> ConfirmOverwriteAsync(string destinationDirectory) => Task.FromResult(true);
-    }
-
-    private sealed class FakeFolderPicker : IFolderPicker
-    {
-        public string? Picked { get; set; }
-
-        public Task<string?> PickFolderAsync() => Task.FromResult(Picked);
-    }
-
     private sealed class FakeDownloadQueue : IDownloadQueue
     {
         public bool Active { get; set; }
@@ -427,21 +401,5 @@ public class LibraryCommandsTests
         public void ClearTask(string workId) { }
         public void ClearAllDownloadedTask() { }
         public void OpenWorkInMainWindow(string workId, bool trial) { }
-    }
-
-    private sealed class FakeHost : ILibraryWindowHost
-    {
-        public List<string> Navigated { get; } = new();
-        public List<string> Started { get; } = new();
-        public List<string> Calls { get; } = new();
-
-        public void ApplyLanguage(string languageCode) => Calls.Add("ApplyLanguage " + languageCode);
-        public void RefreshTitleBarRegions() => Calls.Add("RefreshTitleBarRegions");
-        public void ShowSyncProgress() => Calls.Add("ShowSyncProgress");
-        public void HideSyncProgress() => Calls.Add("HideSyncProgress");
-        public void Navigate(string url) => Navigated.Add(url);
-        public void StartGame(string exePath, string gameDirectory, string workId, string localEmulatorGuid) => Started.Add(exePath);
-        public Task<GameExeSelection> SelectGameExeAsync(IReadOnlyList<string> exeFiles) => Task.FromResult(new GameExeSelection(exeFiles[0], false));
-        public Task ShowDownloadConfirmAsync(DownloadMessage download, string categoryName) => Task.CompletedTask;
     }
 }
