@@ -140,9 +140,10 @@ public class DownloadTests : IAsyncLifetime
     }
 
     [Theory]
-    [InlineData(true, null)]                                  // ファイル名がキャッシュフォルダの外を指す
-    [InlineData(false, BridgeText.AlreadyInDownloadList)]     // 同じ作品がキューにある
-    public async Task StartDownload_stops_before_the_confirm_dialog(bool escapingName, BridgeText? info)
+    [InlineData(true, false, null)]                                  // ファイル名がキャッシュフォルダの外を指す
+    [InlineData(false, false, BridgeText.AlreadyInDownloadList)]     // 同じ作品がキューにある
+    [InlineData(false, true, BridgeText.AlreadyInDownloadList)]      // 同じ作品がキューで一時停止中
+    public async Task StartDownload_stops_before_the_confirm_dialog(bool escapingName, bool paused, BridgeText? info)
     {
         var message = await MessageAsync();
         if (escapingName)
@@ -151,6 +152,11 @@ public class DownloadTests : IAsyncLifetime
         {
             _host.State.SetFileDelay(Work + ".zip", TimeSpan.FromSeconds(2));
             await EnqueueAsync(message);
+            if (paused)
+            {
+                await Until(() => _pipeline.Tasks[0].DownloadWork.DownloadFileTasks[0].DownloadProgress.DownloadProgressTimeRecords.Count > 0);
+                await Send(_window, "pause", new { });
+            }
         }
 
         await Send(LibraryDispatcher(), "startDownload", message);

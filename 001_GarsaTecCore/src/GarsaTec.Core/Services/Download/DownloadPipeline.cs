@@ -101,7 +101,7 @@ public sealed class DownloadPipeline : IDisposable
 
     public bool CheckTaskAlreadyAdded(string workId) =>
         _downloadWorkQueue.Any(work => work.DownloadWork.WorkNumber == workId
-            && work.DownloadTaskStatus is DownloadStatusEnum.Waiting or DownloadStatusEnum.InProgress or DownloadStatusEnum.Extracting);
+            && work.DownloadTaskStatus is DownloadStatusEnum.Waiting or DownloadStatusEnum.InProgress or DownloadStatusEnum.Paused or DownloadStatusEnum.Extracting);
 
     /// <summary>処理中の作品、または処理中・待機中の状態の作品が残っているか。</summary>
     public bool HasActiveDownloadTask() =>
