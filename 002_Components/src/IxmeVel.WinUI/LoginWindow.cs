@@ -39,6 +39,7 @@ public partial class LoginWindow: IActivationSetup
         InitializeComponent();
         Activated += LoginWindow_Activated;
         Closed += LoginWindow_Closed;
+        SizeChanged += (_, e) => WebViewColumn.Width = new GridLength(e.Size.Width);
         ExtendsContentIntoTitleBar = true;
         ViewModel.GoHome();
         WebViewFactory.Configure(LoginWebView, WebViewKind.Login);
