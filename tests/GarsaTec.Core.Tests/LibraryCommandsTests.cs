@@ -157,16 +157,10 @@ public class LibraryCommandsTests
     [Fact]
     public async Task LocalEmulatorProfiles_posts_the_profiles_of_the_installed_config()
     {
-        var config = LocalEmulatorProfiles.GetInstalledConfigPath();
-        Directory.CreateDirectory(Path.GetDirectoryName(config)!);
-        File.WriteAllText(config, """
-            <LEConfig><Profiles><Profile Name="Japanese" Guid="ce3ac76e-0b4c-4b6f-9dba-2f0f3e6e8a63" /></Profiles></LEConfig>
-            """);
-
-        await Send("localEmulatorProfiles", new { });
+        await Send("localEmulatorProfiles", new { }); // アプリが Assets に同梱する LEConfig.xml
 
         var profile = Assert.Single(Posted("localEmulatorProfiles").EnumerateArray());
-        Assert.Equal("Japanese", profile.GetProperty("Name").GetString());
+        Assert.Equal("Run in Japanese", profile.GetProperty("Name").GetString());
     }
 
     [Fact]
