@@ -205,7 +205,7 @@ internal static class StoreEndpoints
                 || state.FindWork(workno) is not { } work || state.ArchiveOf(work).All(f => f.Name != fileName))
                 return Results.StatusCode(403);
             ctx.Response.Headers.SetCookie = $"{DownloadCookie}={state.IssueDownloadToken(workno)}; Path=/; Secure; HttpOnly";
-            return Results.Redirect($"{host.Url("download")}serve/{workno}/{fileName}");
+            return Results.Redirect($"{state.ServeOrigin ?? host.Url("download")}serve/{workno}/{fileName}");
         });
 
         app.MapGet("/download/serve/{workno}/{fileName}", async (HttpContext ctx, string workno, string fileName) =>

@@ -154,6 +154,9 @@ public sealed class StoreState(StoreData data)
 
     internal TimeSpan? FileDelayOf(string fileName) => _fileDelays.TryGetValue(fileName, out var d) ? d : null;
 
+    /// <summary>ファイル URL の転送先の基底(例: https://files.example/download/)。null で downloadDomain</summary>
+    public string? ServeOrigin { get; set; }
+
     /// <summary>製品版の書庫のファイルを差し替える。null で組み立てた書庫に戻す</summary>
     public void SetArchive(string workno, IReadOnlyList<(string Name, byte[] Bytes)>? files)
     {

@@ -43,6 +43,7 @@ public class DownloadTests : IAsyncLifetime
     private DownloadPipeline _pipeline = null!;
     private AppQueue _queue = null!;
     private BridgeDispatcher _window = null!;
+    private int _downloaders;
 
     public async Task InitializeAsync()
     {
@@ -51,7 +52,7 @@ public class DownloadTests : IAsyncLifetime
         _pipeline = new DownloadPipeline(new DownloadPipelineDependencies
         {
             UiScheduler = Scheduler.Immediate,
-            CreateDownloader = cookie => new FileDownloader(cookie),
+            CreateDownloader = cookie => { _downloaders++; return new FileDownloader(cookie); },
             GetDownloadService = _api.GetRequiredService<IDownloadService>,
             ZipExtractor = new UnzipService(new ProcessRunner()),
             RarExtractor = new UnrarService(new ProcessRunner()),
@@ -84,6 +85,7 @@ public class DownloadTests : IAsyncLifetime
         _host.State.SetFileDelay(Work + ".zip", null);
         _host.State.SetFileFailing(Work + ".z01", false);
         _host.State.SetArchive(Work, null);
+        _host.State.ServeOrigin = null;
         Directory.Delete(_library, recursive: true); // 記録の保存先が消え、次のテストでは未ダウンロードに戻る
         return Task.CompletedTask;
     }
@@ -182,6 +184,17 @@ public class DownloadTests : IAsyncLifetime
         Assert.Empty(Directory.EnumerateFileSystemEntries(_library));
         Assert.False(Directory.Exists(Path.Combine(_cache, "tmp", Work)));
         Assert.False(File.Exists(Path.Combine(_cache, "..", Work + ".zip")));
+    }
+
+    [Fact]
+    public async Task A_file_the_download_service_sends_off_the_allowed_hosts_is_not_fetched()
+    {
+        _host.State.ServeOrigin = "https://files.invalid/download/";
+
+        await EnqueueAsync(await MessageAsync());
+        await Until(() => LastQueue() == $"{Work}=HasError");
+
+        Assert.Equal(0, _downloaders);
     }
 
     /// <summary>ライブラリのページのディスパッチャ(startDownload を持つ)</summary>

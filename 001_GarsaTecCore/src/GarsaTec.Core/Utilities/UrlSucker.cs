@@ -34,7 +34,7 @@ namespace GarsaTec.Utilities
                 if (uri.Contains("workno"))
                 {
                     // パラメーターから作品IDを抽出してビューアの作品ページへ
-                    var workId = HttpUtility.ParseQueryString(uri.Split('?')[1]).Get("workno");
+                    var workId = HttpUtility.ParseQueryString(new Uri(uri).Query).Get("workno");
                     if (workId != null)
                     {
                         return Path.Combine(http.ViewerDomain, $"#/work/{workId}");

@@ -299,6 +299,7 @@ public partial class UpdateWindowViewModel : ObservableObject
         catch (Exception e)
         {
             Logger.Error(e.Message);
+            Fail(UpdateIncompleteEnum.Error);
         }
         finally
         {

@@ -9,5 +9,5 @@ public class TrimHtmlComment
     /// </summary>
     public static string Replace(string jsonWithComment) =>
         Regex.Replace(
-            jsonWithComment, @"(\s\n)*<!--.*-->(\s\n)*$", "");
+            jsonWithComment, @"\s*<!--.*-->\s*$", "");
 }

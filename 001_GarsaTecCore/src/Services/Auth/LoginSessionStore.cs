@@ -50,6 +50,7 @@ public sealed class LoginSessionStore : ILoginSessionStore
         _sidService.Delete();
         _loginIdService.Delete();
         _customerIdService.Delete();
+        _sessionStateService.Delete();
     }
 
     public void SetSessionState(string sessionState) => _sessionStateService.Set(sessionState);

@@ -368,6 +368,13 @@ public sealed class DownloadPipeline : IDisposable
                     CancelTask();
                     return;
                 }
+
+                if (!DownloadDestinationGuard.IsAllowed(result.Location))
+                {
+                    Logger.Warn($"Blocked download to {result.Location.Host}");
+                    CancelTask();
+                    return;
+                }
             }
 
             try
@@ -827,7 +834,7 @@ public sealed class DownloadPipeline : IDisposable
         }
 
         var useLocaleEmulator = downloadWork.DownloadWork.WorkType == "Game" && CultureInfo.CurrentCulture.Name != "ja-JP";
-        var extractor = fileName.EndsWith(".zip") ? _deps.ZipExtractor : _deps.RarExtractor;
+        var extractor = fileName.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) ? _deps.ZipExtractor : _deps.RarExtractor;
         var first = await extractor.Extract(workId, downloadPath, useLocaleEmulator);
 
         var downloadDirectory = Path.Combine(cacheDirectory, "tmp", workId);
@@ -851,7 +858,7 @@ public sealed class DownloadPipeline : IDisposable
         // Locale Emulator は起動直後に戻るので、解凍中のプロセスが終わるのを待つ（上限あり）
         if (useLocaleEmulator)
         {
-            var processName = fileName.EndsWith(".zip") ? "7za" : "unrar";
+            var processName = fileName.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) ? "7za" : "unrar";
             var waitStarted = _deps.TimeProvider.GetTimestamp();
             await Task.Delay(_deps.ExtractProcessPollInterval, _deps.TimeProvider);
             while (_deps.IsProcessRunning(processName))

@@ -80,8 +80,8 @@ public sealed class BridgeApi : IBridgeApi
                     var response = await purchaseListService.ExecuteWithRetry(locale, pageNumber);
                     if (response.Status == PurchaseListStatus.Success)
                     {
-                        fetchedProductCount += response.Data?.Products?.Count ?? 0;
-                        _responder.Post(CurrentLoadingBridge.GetBridgeMessage(fetchedProductCount));
+                        var fetched = Interlocked.Add(ref fetchedProductCount, response.Data?.Products?.Count ?? 0);
+                        _responder.Post(CurrentLoadingBridge.GetBridgeMessage(fetched));
                     }
 
                     return response;
@@ -335,6 +335,6 @@ public sealed class ExplorerFolderOpener : IFolderOpener
             UseShellExecute = false,
             ArgumentList = { fullPath }
         };
-        Process.Start(info);
+        Process.Start(info)?.Dispose();
     }
 }

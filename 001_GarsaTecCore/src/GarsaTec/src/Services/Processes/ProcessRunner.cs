@@ -45,6 +45,7 @@ namespace GarsaTec.Services.Processes
             }
 
             process.Start();
+            using var cancellation = cancellationToken.Register(() => process.Kill(entireProcessTree: true));
 
             if (startInfo.RedirectStandardOutput && onOutput != null)
             {

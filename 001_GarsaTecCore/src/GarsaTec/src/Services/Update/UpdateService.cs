@@ -24,7 +24,7 @@ namespace GarsaTec.Services.Update
         /// <returns>更新対象情報のリスト</returns>
         public async Task<List<UpdateTarget>> GetUpdateTargets()
         {
-            return await ApiClients.Get<ICheckUpdateService>().Execute();
+            return await ApiClients.Get<ICheckUpdateService>().Execute() ?? new List<UpdateTarget>();
         }
 
         /// <summary>
