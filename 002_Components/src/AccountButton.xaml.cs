@@ -51,9 +51,8 @@ public partial class AccountButton : UserControl
     public void SetUserName(string userName, double scale)
     {
         UserNameTextBlock.Text = userName;
-        var width =
-            GetStringWidth.GetWidth(userName, new System.Drawing.Font(UserNameTextBlock.FontFamily.ToString(),
-                (float)UserNameTextBlock.FontSize));
+        using var font = new System.Drawing.Font(UserNameTextBlock.FontFamily.Source, (float)UserNameTextBlock.FontSize);
+        var width = GetStringWidth.GetWidth(userName, font);
         ButtonItself.Width = width / scale;
         AccountButtonCanvas.Width = width / scale;
     }

@@ -59,7 +59,7 @@ public sealed partial class AppTitleBar : UserControl
         ];
 
         var panelWidth = (this.ActualWidth - (this.LeftPaddingColumn.Width.Value + this.RightPaddingColumn.Width.Value)) * scale;
-        var buttonsOffset = buttonsRect.Select((rect, idx) => new { rect, idx }).Sum(obj => obj.rect.Width + GetButtonXMargin(obj.idx));
+        var buttonsOffset = buttonsRect.Select((rect, idx) => new { rect, idx }).Sum(obj => obj.rect.Width + GetButtonXMargin(obj.idx) * scale);
 
         var idx = buttonsRect.Length - 1;
         while (panelWidth < buttonsOffset)
@@ -67,7 +67,7 @@ public sealed partial class AppTitleBar : UserControl
             if ((buttonsOffset - panelWidth) > buttonsRect[idx].Width)
             {
                 buttonsOffset -= buttonsRect[idx].Width;
-                buttonsOffset -= (int)this.GetButtonXMargin(idx);
+                buttonsOffset -= (int)(this.GetButtonXMargin(idx) * scale);
 
                 buttonsRect[idx].Width = 0;
             }

@@ -47,9 +47,8 @@ namespace GarsaTec.Components
             var item = GameExeComboBox.SelectedItem;
             if (item is TextBlock textBlock)
             {
-                // 名前からパスを取得
-                var path = exePathList.Find(path => Path.GetFileName(path) == textBlock.Text);
-                selectedPath = path;
+                // 選んだ位置からパスを取得(同じ名前の exe が別のフォルダにあってもよい)
+                selectedPath = exePathList[GameExeComboBox.SelectedIndex];
                 IsPrimaryButtonEnabled = true;
             }
             else

@@ -40,7 +40,8 @@ public class TitleButton : Button
 
     public void CalculateButtonWidth()
     {
-        this.Width = GetStringWidth.GetWidth(this.Content.ToString() ?? "", new Font(FontFamily.ToString(), (float)FontSize));
+        using var font = new Font(FontFamily.Source, (float)FontSize);
+        this.Width = GetStringWidth.GetWidth(this.Content.ToString() ?? "", font);
         this.Margin = new Thickness(6, 0, 6, 0);
     }
 

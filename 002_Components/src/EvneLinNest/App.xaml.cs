@@ -605,6 +605,7 @@ public partial class App : Application
         OpenLoginWindow();
         (_mWindow as MainWindow)!.ForceClose();
         _mWindow = null;
+        _bottomBar = null;
     }
 
     public void Restart()
@@ -739,7 +740,7 @@ public partial class App : Application
             {
                 await PipeService.CreateClientAsync("EvneLinNestPipe", "activate");
                 WakeUpWindow.Show(prevProcess.MainWindowHandle);
-            });
+            }).Wait();
         }
 
         Current.Exit();

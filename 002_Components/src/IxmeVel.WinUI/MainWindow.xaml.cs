@@ -438,7 +438,8 @@ public partial class MainWindow : IActivationSetup, ILibraryWindowHost
         dialog.SetCacheFreeDiskSize(FreeSpace(_directories.GetCache(), DirectoryType.Cache));
         dialog.SetDownloadSize(download.ContentsFileSize);
         dialog.SetDownloadSpeed(speed.GetSpeed());
-        _ = speed.TrySpeedTest().ContinueWith(_ => dialog.SetDownloadSpeed(speed.GetSpeed()), dialog.ClosedToken);
+        _ = speed.TrySpeedTest().ContinueWith(_ => dialog.SetDownloadSpeed(speed.GetSpeed()), dialog.ClosedToken,
+            TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
 
         if (await dialog.ShowAsync() != ContentDialogResult.Primary)
         {

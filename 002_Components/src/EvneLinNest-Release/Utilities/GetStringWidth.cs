@@ -7,9 +7,9 @@ public class GetStringWidth
 {
     public static float GetWidth(string text, Font font)
     {
-        Bitmap tempImage = new(16, 16);
+        using Bitmap tempImage = new(16, 16);
 
-        Graphics gp = Graphics.FromImage(tempImage);
+        using Graphics gp = Graphics.FromImage(tempImage);
         SizeF prtSize = gp.MeasureString(text, font);
 
         return gp.MeasureString(text, font, (int)prtSize.Width, StringFormat.GenericTypographic).Width;

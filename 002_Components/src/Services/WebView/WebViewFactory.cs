@@ -49,7 +49,10 @@ namespace GarsaTec.Services.WebView
             var profile = WebViewPolicy.For(kind);
             webView.CoreWebView2Initialized += (sender, _) =>
             {
-                var core = sender.CoreWebView2;
+                if (sender.CoreWebView2 is not { } core)
+                {
+                    return;
+                }
                 ApplySettings(core, profile);
                 if (!profile.RoutesInWindow)
                 {

@@ -76,7 +76,15 @@ public class PipeService
                 System.Security.Principal.TokenImpersonationLevel.Impersonation
                 );
 
-            await pipeClient.ConnectAsync();
+            try
+            {
+                await pipeClient.ConnectAsync(5000);
+            }
+            catch (TimeoutException)
+            {
+                Logger.Warn("パイプ送信側: 受信側に接続できませんでした");
+                return;
+            }
 
             await using var writer = new StreamWriter(pipeClient);
             await writer.WriteLineAsync(writeString);

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -98,9 +99,20 @@ public class WakeUpWindow
         Process curProcess = Process.GetCurrentProcess();
         return Process.GetProcessesByName(curProcess.ProcessName)
             .Where(checkProcess => checkProcess.Id != curProcess.Id)
-            .FirstOrDefault(checkProcess => string.Compare(
-                checkProcess.MainModule?.FileName,
-                curProcess.MainModule?.FileName,
-                StringComparison.OrdinalIgnoreCase) == 0);
+            .FirstOrDefault(checkProcess =>
+            {
+                try
+                {
+                    return string.Compare(
+                        checkProcess.MainModule?.FileName,
+                        curProcess.MainModule?.FileName,
+                        StringComparison.OrdinalIgnoreCase) == 0;
+                }
+                catch (Win32Exception)
+                {
+                    // 別のユーザー・権限のプロセスは読めないので、前のインスタンスとみなさない
+                    return false;
+                }
+            });
     }
 }
