@@ -6,7 +6,6 @@ public class AdditionalInfoBridge
 {
     public static string GetBridgeMessage(ProductAdditionalInfo additionalInfo)
     {
-        var message = BridgeMessage<ProductAdditionalInfo>.serialize("additionalInfo", additionalInfo);
-        return message;
+        return BridgeMessage<ProductAdditionalInfo>.serialize("additionalInfo", additionalInfo);
     }
 }

@@ -24,7 +24,6 @@ public class BridgeMessage<T>
             IncludeFields = true,
         };
 
-        string reslut = JsonSerializer.Serialize(bridge, options);
-        return reslut;
+        return JsonSerializer.Serialize(bridge, options);
     }
 }

@@ -23,7 +23,7 @@ public class ChannelBridge
 
     public static List<ChannelCommonItem> FilterAllowedFeeds(IEnumerable<ChannelCommonItem> channelItems)
     {
-        var broadcastCollection = new List<ChannelCommonItem>();
+        var allowedFeeds = new List<ChannelCommonItem>();
 
         foreach (var item in channelItems)
         {
@@ -33,9 +33,9 @@ public class ChannelBridge
                 continue;
             }
 
-            broadcastCollection.Add(item);
+            allowedFeeds.Add(item);
         }
 
-        return broadcastCollection;
+        return allowedFeeds;
     }
 }

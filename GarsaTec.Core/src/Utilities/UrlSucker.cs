@@ -25,7 +25,6 @@ namespace GarsaTec.Utilities
 
         public string ReplaceUrl(string uri, string referrer, bool viewerButtonClicked)
         {
-            var replacedUri = uri;
             var http = AppSettingsService.Instance.Http;
             var webDomain = http.WebDomain;
             if (uri.StartsWith(http.ViewerDomain) && !viewerButtonClicked && referrer.StartsWith(webDomain))
@@ -77,7 +76,7 @@ namespace GarsaTec.Utilities
                 }
             }
 
-            return replacedUri;
+            return uri;
         }
     }
 }

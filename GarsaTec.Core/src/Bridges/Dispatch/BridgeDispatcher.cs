@@ -93,7 +93,7 @@ public sealed class BridgeDispatcher
     {
         string? command = null;
         string? requestId = null;
-        BridgeResponseRule? response = null;
+        BridgeResponseRule? rule = null;
         IDisposable? request = null;
         Task? handling = null;
 
@@ -114,24 +114,24 @@ public sealed class BridgeDispatcher
                 return BridgeDispatchResult.UnknownCommand;
             }
 
-            response = BridgeResponsePolicy.Rules.GetValueOrDefault(command);
+            rule = BridgeResponsePolicy.Rules.GetValueOrDefault(command);
             handling = handler.HandleAsync(new BridgeRequest(command, text));
 
-            if (await CompletesInTimeAsync(handling, response?.Timeout))
+            if (await CompletesInTimeAsync(handling, rule?.Timeout))
             {
                 return BridgeDispatchResult.Handled;
             }
 
-            Logger.Warn($"Web message timed out on {_windowName}: {LogSanitizer.Sanitize(command)} ({response!.Timeout})");
-            PostFailure(response!, requestId);
+            Logger.Warn($"Web message timed out on {_windowName}: {LogSanitizer.Sanitize(command)} ({rule!.Timeout})");
+            PostFailure(rule!, requestId);
             return BridgeDispatchResult.TimedOut;
         }
         catch (Exception ex)
         {
             Logger.Error(ex, $"Failed to handle web message on {_windowName}: {LogSanitizer.Sanitize(command)}");
-            if (response is not null)
+            if (rule is not null)
             {
-                PostFailure(response, requestId);
+                PostFailure(rule, requestId);
             }
 
             return BridgeDispatchResult.Failed;

@@ -40,14 +40,14 @@ public sealed class DownloadPipeline : IDisposable
     /// <summary>ダウンロードの進捗の記録を残す上限。これを超えたら古いものから落とす。</summary>
     internal const int MaxProgressTimeRecords = 800;
 
-    private bool _download;
+    private bool _isDownloading;
     private int _downloadWorkIndex, _downloadFileIndex;
     private readonly List<DownloadWorkTask> _downloadWorkList = [];
     private readonly ObservableCollection<DownloadWorkTask> _downloadWorkQueue = [];
     /// <summary>現在のダウンロードの購読（1 件ずつ直列に処理するのでこれは 1 つ）。</summary>
     private readonly SerialDisposable _downloaderSubscription = new();
     private bool _busy;
-    private int _count;
+    private int _progressEventCount;
     private IFileDownloader? _downloader;
 
     public DownloadPipeline(DownloadPipelineDependencies dependencies)
@@ -135,7 +135,7 @@ public sealed class DownloadPipeline : IDisposable
 
     public void ClearDuplicatedTask(string workId)
     {
-        var index = _downloadWorkQueue
+        var indices = _downloadWorkQueue
             .Select((downloadWorkTask, index) => downloadWorkTask.DownloadWork.WorkNumber == workId ? index : -1)
             .Where(index => index != -1)
             .ToList()
@@ -144,7 +144,7 @@ public sealed class DownloadPipeline : IDisposable
                     or DownloadStatusEnum.HasError
                     or DownloadStatusEnum.Completed);
 
-        foreach (var item in index)
+        foreach (var item in indices)
         {
             _downloadWorkQueue[item].DownloadTaskStatus = DownloadStatusEnum.Cleared;
             _downloadWorkList[item].DownloadTaskStatus = DownloadStatusEnum.Cleared;
@@ -154,12 +154,12 @@ public sealed class DownloadPipeline : IDisposable
     public void RetryTask(string workId)
     {
         Logger.Debug("RetryTask");
-        var index = _downloadWorkQueue
+        var indices = _downloadWorkQueue
             .Select((downloadWorkTask, index) => downloadWorkTask.DownloadWork.WorkNumber == workId ? index : -1)
             .Where(index => index != -1)
             .ToList();
 
-        foreach (var item in index.Where(item => _downloadWorkQueue[item].DownloadTaskStatus == DownloadStatusEnum.HasError))
+        foreach (var item in indices.Where(item => _downloadWorkQueue[item].DownloadTaskStatus == DownloadStatusEnum.HasError))
         {
             // ダウンロード失敗
             var downloadWorkTask = new DownloadWorkTask
@@ -227,12 +227,12 @@ public sealed class DownloadPipeline : IDisposable
 
     public void ClearAllDownloadedTask()
     {
-        var index = _downloadWorkQueue
+        var indices = _downloadWorkQueue
             .Select((downloadWorkTask, index) => downloadWorkTask.DownloadTaskStatus == DownloadStatusEnum.Completed ? index : -1)
             .Where(index => index != -1)
             .ToList();
 
-        foreach (var item in index)
+        foreach (var item in indices)
         {
             _downloadWorkQueue[item].DownloadTaskStatus = DownloadStatusEnum.Cleared;
             _downloadWorkList[item].DownloadTaskStatus = DownloadStatusEnum.Cleared;
@@ -310,7 +310,7 @@ public sealed class DownloadPipeline : IDisposable
         });
         _downloadWorkList[_downloadWorkIndex].DownloadTaskStatus = DownloadStatusEnum.HasError;
         _downloadWorkQueue[_downloadWorkIndex].DownloadTaskStatus = DownloadStatusEnum.HasError;
-        _download = false;
+        _isDownloading = false;
         SetState(PipelineStage.Failed, _downloadWorkList[_downloadWorkIndex]);
         Shift();
     }
@@ -327,9 +327,9 @@ public sealed class DownloadPipeline : IDisposable
 
     private async Task DownloadAsync(int downloadFileIndex)
     {
-        if (!_download)
+        if (!_isDownloading)
         {
-            _download = true;
+            _isDownloading = true;
             var currentDownloadFileTask = _downloadWorkQueue[_downloadWorkIndex].DownloadWork
                 .DownloadFileTasks[downloadFileIndex];
             var trial = _downloadWorkQueue[_downloadWorkIndex].Trial;
@@ -498,10 +498,10 @@ public sealed class DownloadPipeline : IDisposable
 
     private void AddEmptyProgress()
     {
-        var progress = _downloadWorkQueue[_downloadWorkIndex].DownloadWork.DownloadFileTasks[_downloadFileIndex]
+        var timeRecords = _downloadWorkQueue[_downloadWorkIndex].DownloadWork.DownloadFileTasks[_downloadFileIndex]
             .DownloadProgress.DownloadProgressTimeRecords;
 
-        var recordFromPreviousTimeRecord = progress.Count > 0 ? progress[^1] : null;
+        var recordFromPreviousTimeRecord = timeRecords.Count > 0 ? timeRecords[^1] : null;
         var percentFromPreviousTimeRecord = recordFromPreviousTimeRecord?.Percent ?? 0.0d;
         Notify(new DownloadPipelineNotice.DownloadText(CurrentFileText(), DownloadProgressKind.Pause,
             $"{percentFromPreviousTimeRecord:F2}"));
@@ -549,13 +549,13 @@ public sealed class DownloadPipeline : IDisposable
                 return;
             }
 
-            if (_count % ProgressLogInterval == 0)
+            if (_progressEventCount % ProgressLogInterval == 0)
             {
                 Logger.Debug("{0}% ({1}byte 中 {2}byte) ダウンロードが終了しました。待ち:{3}",
                     args.ProgressPercentage, args.TotalBytesToReceive, args.ReceivedBytesSize, _downloadWorkQueue.Count - _downloadWorkIndex - 1);
             }
 
-            _count++;
+            _progressEventCount++;
 
             var progress = task.DownloadWork.DownloadFileTasks[_downloadFileIndex].DownloadProgress;
             progress.FileSize = args.TotalBytesToReceive;
@@ -601,7 +601,7 @@ public sealed class DownloadPipeline : IDisposable
                 _downloadWorkQueue[_downloadWorkIndex].DownloadTaskStatus = DownloadStatusEnum.Canceled;
                 Logger.Debug("キャンセルされました。");
                 DisposeDownloader();
-                _download = false;
+                _isDownloading = false;
                 SetState(PipelineStage.Cancelled, _downloadWorkList[_downloadWorkIndex]);
                 Shift();
             }
@@ -621,7 +621,7 @@ public sealed class DownloadPipeline : IDisposable
                 _downloadWorkQueue[_downloadWorkIndex].DownloadTaskStatus = DownloadStatusEnum.HasError;
                 Logger.Error(args.Error.Message);
                 DisposeDownloader();
-                _download = false;
+                _isDownloading = false;
                 SetState(PipelineStage.Failed, _downloadWorkList[_downloadWorkIndex]);
                 Shift();
             }
@@ -641,8 +641,8 @@ public sealed class DownloadPipeline : IDisposable
                             DiskSpeed = 0,
                             DownloadedFileSize = long.TryParse(
                                 _downloadWorkList[_downloadWorkIndex].DownloadWork
-                                    .DownloadFileTasks[_downloadFileIndex].DownloadFile.FileSize, out var file)
-                                ? file
+                                    .DownloadFileTasks[_downloadFileIndex].DownloadFile.FileSize, out var fileSize)
+                                ? fileSize
                                 : 0L,
                             NetworkSpeed = 0.0d,
                             Percent = 100.0d,
@@ -665,7 +665,7 @@ public sealed class DownloadPipeline : IDisposable
                     Logger.Debug("Go To Next DownloadFileTask");
                     _downloadFileIndex++;
                     SynchronizeDownloadQueueStatus();
-                    _download = false;
+                    _isDownloading = false;
                     DisposeDownloader();
 
                     Download(_downloadFileIndex);
@@ -698,7 +698,7 @@ public sealed class DownloadPipeline : IDisposable
             }
 
             DisposeDownloader();
-            _download = false;
+            _isDownloading = false;
         }
         catch (Exception failError)
         {
@@ -819,7 +819,7 @@ public sealed class DownloadPipeline : IDisposable
         });
         Notify(DownloadPipelineNotice.DownloadTextCleared.Instance);
         SynchronizeDownloadQueueStatus();
-        _download = false;
+        _isDownloading = false;
 
         var cacheDirectory = _deps.GetCacheDirectory();
         string downloadPath;
@@ -899,9 +899,9 @@ public sealed class DownloadPipeline : IDisposable
         }
 
         // 保存先を決める
-        var potentialPath = GetDestinationPath(downloadWork.DownloadWork.WorkType,
+        var destinationDirectory = GetDestinationPath(downloadWork.DownloadWork.WorkType,
             downloadWork.DownloadWork.SaveMakerName, downloadWork.DownloadWork.SaveWorkName, workId);
-        if (potentialPath is null)
+        if (destinationDirectory is null)
         {
             // 保存先を確かめられないときはライブラリ直下へ移さず、解凍先も消す
             try
@@ -914,8 +914,6 @@ public sealed class DownloadPipeline : IDisposable
             }
             return false;
         }
-
-        var destinationDirectory = potentialPath;
 
         // 保存先がライブラリの作品フォルダとして正しいか
         var parent = Path.GetDirectoryName(destinationDirectory);

@@ -47,8 +47,7 @@ namespace GarsaTec.Services.Update
             List<UpdateTarget> updateTargets = await GetUpdateTargets();
 
             // 閲覧している環境のOS・アーキテクチャ情報の取得
-            System.OperatingSystem osVersion = System.Environment.OSVersion;
-            string platform = osVersion.Platform.ToString();
+            string platform = System.Environment.OSVersion.Platform.ToString();
             if (platform == "Win32NT")
             {
                 platform = "win32";

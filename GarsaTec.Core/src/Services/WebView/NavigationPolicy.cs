@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Web;
+using GarsaTec.Constants;
 using GarsaTec.Services.AppSettings;
 using GarsaTec.Services.AppSettings.Models;
 using GarsaTec.Utilities;
@@ -14,15 +15,13 @@ namespace GarsaTec.Services.WebView
     /// </summary>
     public static class NavigationPolicy
     {
-        private const string ExampleInnerHtmlHost = "nest.example";
-
         /// <summary>
         /// 遷移許可判定。ウィンドウ種別ごとの設定に従って <see cref="UriUtil.ClassifyNavigation"/> で分類する。
         /// </summary>
         public static UriUtil.NavigationAction ClassifyNavigation(WebViewKind kind, string url, bool useVite)
         {
             var profile = WebViewPolicy.For(kind);
-            return UriUtil.ClassifyNavigation(url, ExampleInnerHtmlHost, useVite, profile.AllowsEvnelinInApp, profile.AllowsExternalLoginInApp);
+            return UriUtil.ClassifyNavigation(url, ConstantValues.InnerHtmlDomain, useVite, profile.AllowsEvnelinInApp, profile.AllowsExternalLoginInApp);
         }
 
         /// <summary>
@@ -34,32 +33,30 @@ namespace GarsaTec.Services.WebView
             {
                 return new NewWindowDecision(NewWindowAction.Ignore, url ?? "");
             }
-            var uri = url;
-
-            if (!WebViewPolicy.For(kind).RoutesInWindow || UriUtil.CheckOutsider(uri))
+            if (!WebViewPolicy.For(kind).RoutesInWindow || UriUtil.CheckOutsider(url))
             {
-                return new NewWindowDecision(NewWindowAction.OpenExternalBrowser, uri);
+                return new NewWindowDecision(NewWindowAction.OpenExternalBrowser, url);
             }
 
             var http = AppSettingsService.Instance.Http;
-            if (uri == Path.Combine(http.ProductWebDomain, "home-touch/opinion/contribution/=/feedback/play")
-                || uri == Path.Combine(http.ProductWebDomain, "pro/guide/playdrm"))
+            if (url == Path.Combine(http.ProductWebDomain, "home-touch/opinion/contribution/=/feedback/play")
+                || url == Path.Combine(http.ProductWebDomain, "pro/guide/playdrm"))
             {
-                return new NewWindowDecision(NewWindowAction.OpenExternal, uri);
+                return new NewWindowDecision(NewWindowAction.OpenExternal, url);
             }
-            if (Regex.Match(uri, Path.Combine(http.ProductWebDomain, @".*/faq/=/type/user")).Success)
+            if (Regex.Match(url, Path.Combine(http.ProductWebDomain, @".*/faq/=/type/user")).Success)
             {
                 var parameter = HttpUtility.ParseQueryString("");
                 parameter.Add("locale", getLanguageCode());
-                return new NewWindowDecision(NewWindowAction.OpenExternal, uri + $"?{parameter}");
+                return new NewWindowDecision(NewWindowAction.OpenExternal, url + $"?{parameter}");
             }
-            if (uri == Path.Combine(http.ProductWebDomain, "home/guide/dlviewer")
-                || (uri.StartsWith(http.ViewerDomain) && uri.Contains("sample")))
+            if (url == Path.Combine(http.ProductWebDomain, "home/guide/dlviewer")
+                || (url.StartsWith(http.ViewerDomain) && url.Contains("sample")))
             {
-                return new NewWindowDecision(NewWindowAction.OpenExternal, uri);
+                return new NewWindowDecision(NewWindowAction.OpenExternal, url);
             }
 
-            return new NewWindowDecision(NewWindowAction.NavigateInApp, uri);
+            return new NewWindowDecision(NewWindowAction.NavigateInApp, url);
         }
 
         /// <summary>

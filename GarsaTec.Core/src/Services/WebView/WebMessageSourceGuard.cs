@@ -1,4 +1,5 @@
 using NLog;
+using GarsaTec.Constants;
 using GarsaTec.Services.AppSettings;
 using GarsaTec.Utilities;
 
@@ -29,7 +30,7 @@ namespace GarsaTec.Services.WebView
         public static bool IsTrustedUi(string source)
         {
             var vite = AppSettingsService.Instance.Vite;
-            return WebMessageOrigin.IsTrusted(source, "nest.example", vite.UseVite, vite.Port);
+            return WebMessageOrigin.IsTrusted(source, ConstantValues.InnerHtmlDomain, vite.UseVite, vite.Port);
         }
     }
 }

@@ -20,7 +20,7 @@ public sealed class ProductDetailHandler(IBridgeResponder responder, IBridgeApi 
             .OfType<string>()
             .Select(releaseDate => DateTime.ParseExact(releaseDate, "yyyy年MM月dd日", null));
 
-        DateTime? latestReleaseDate = releaseDates.Any() ? releaseDates.Max() : (DateTime?)null;
+        DateTime? latestReleaseDate = releaseDates.Any() ? releaseDates.Max() : null;
 
         responder.Post(ProductDetailBridge.GetBridgeMessage(message.WorkId, detail, latestReleaseDate));
 

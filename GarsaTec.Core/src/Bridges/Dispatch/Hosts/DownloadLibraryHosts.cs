@@ -65,14 +65,14 @@ public sealed class BridgeApi : IBridgeApi
             _responder.Post(TotalLoadingBridge.GetBridgeMessage(total));
             _responder.Post(CurrentLoadingBridge.GetBridgeMessage(fetchedProductCount));
 
-            var remainIndex = (total + 99) / 100;
-            if (remainIndex <= 1)
+            var pageCount = (total + 99) / 100;
+            if (pageCount <= 1)
             {
                 return firstPageProducts;
             }
 
             var semaphore = new SemaphoreSlim(10);
-            var responses = await Task.WhenAll(Enumerable.Range(2, remainIndex - 1).Select(async pageNumber =>
+            var responses = await Task.WhenAll(Enumerable.Range(2, pageCount - 1).Select(async pageNumber =>
             {
                 await semaphore.WaitAsync();
                 try
