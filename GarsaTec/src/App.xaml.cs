@@ -12,6 +12,7 @@ using NLog;
 using GarsaTec.Components;
 using GarsaTec.Components.Library;
 using GarsaTec.Components.Library.Download;
+using GarsaTec.Constants;
 using GarsaTec.Models;
 using GarsaTec.Models.ApiResponses;
 using GarsaTec.Models.LiteDB;
@@ -147,7 +148,7 @@ public partial class App : Application
         _productAdditionalInfoServiceOrNull = ProductAdditionalInfoService.GetInstance();
         _downloadPipelineOrNull = CreateDownloadPipeline();
 
-        PipeService.CreatePipeServerAsync("EvneLinNestPipe", _pipeServerCancellation.Token);
+        PipeService.CreatePipeServerAsync(ConstantValues.ProcessPipeName, _pipeServerCancellation.Token);
 
         Thread.Sleep(500);
 
@@ -494,7 +495,7 @@ public partial class App : Application
             _mWindow = new MainWindow();
             WindowPresenter.Open(_mWindow);
             _bottomBar = (_mWindow as MainWindow)?.BottomBar;
-            if (_updateVersionInfo?.HasUpdate ?? false) _bottomBar!.VisibleInfomationBadge();
+            if (_updateVersionInfo?.HasUpdate ?? false) _bottomBar!.ShowInformationBadge();
         }
     }
 
@@ -738,7 +739,7 @@ public partial class App : Application
             Logger.Debug($"NonIconic-Show");
             Task.Run(async () =>
             {
-                await PipeService.CreateClientAsync("EvneLinNestPipe", "activate");
+                await PipeService.CreateClientAsync(ConstantValues.ProcessPipeName, ConstantValues.ProcessActivateString);
                 WakeUpWindow.Show(prevProcess.MainWindowHandle);
             }).Wait();
         }

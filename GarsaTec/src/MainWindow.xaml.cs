@@ -75,7 +75,7 @@ public partial class MainWindow : IActivationSetup, ILibraryWindowHost
         set
         {
             field = value;
-            if (value) BottomBar.VisibleInfomationBadge();
+            if (value) BottomBar.ShowInformationBadge();
         }
     }
 
@@ -434,8 +434,8 @@ public partial class MainWindow : IActivationSetup, ILibraryWindowHost
         var dialog = new DownloadConfirmDialog { XamlRoot = Content.XamlRoot };
         dialog.SetTitle(download.WorkName);
         dialog.SetContentFileSize(download.ContentsFileSize);
-        dialog.SetCacheFreeDiskSize(FreeSpace(_directories.GetLibrary(), DirectoryType.Library));
-        dialog.SetCacheFreeDiskSize(FreeSpace(_directories.GetCache(), DirectoryType.Cache));
+        dialog.SetFreeDiskSize(FreeSpace(_directories.GetLibrary(), DirectoryType.Library));
+        dialog.SetFreeDiskSize(FreeSpace(_directories.GetCache(), DirectoryType.Cache));
         dialog.SetDownloadSize(download.ContentsFileSize);
         dialog.SetDownloadSpeed(speed.GetSpeed());
         _ = speed.TrySpeedTest().ContinueWith(_ => dialog.SetDownloadSpeed(speed.GetSpeed()), dialog.ClosedToken,

@@ -69,7 +69,7 @@ namespace GarsaTec.Components
             AppVersionButtonCanvas.Width = newWidth;
         }
 
-        public void VisibleInfomationBadge() {
+        public void ShowInformationBadge() {
             AppVersionInfoBadge.Visibility = Visibility.Visible;
             ApplyTextWidth();
         }

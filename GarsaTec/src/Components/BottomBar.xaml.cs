@@ -33,7 +33,7 @@ public partial class BottomBar : UserControl {
         this.AppVersionButton.SetVersionText(versionText);
     }
 
-    public void VisibleInfomationBadge() {
-        this.AppVersionButton.VisibleInfomationBadge();
+    public void ShowInformationBadge() {
+        this.AppVersionButton.ShowInformationBadge();
     }
 }

@@ -29,8 +29,7 @@ namespace GarsaTec.Components
             {
                 dialog.XamlRoot = xamlRoot;
             }
-            var result = await dialog.ShowAsync();
-            return result;
+            return await dialog.ShowAsync();
         }
 
         /// <summary>

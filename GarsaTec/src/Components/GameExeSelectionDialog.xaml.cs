@@ -45,7 +45,7 @@ namespace GarsaTec.Components
         private void GameExeComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var item = GameExeComboBox.SelectedItem;
-            if (item is TextBlock textBlock)
+            if (item is TextBlock)
             {
                 // 選んだ位置からパスを取得(同じ名前の exe が別のフォルダにあってもよい)
                 selectedPath = exePathList[GameExeComboBox.SelectedIndex];

@@ -64,7 +64,7 @@ public partial class IconButton : UserControl
 
     protected virtual void ButtonItself_OnPointerExited(object sender, PointerRoutedEventArgs e)
     {
-        Microsoft.UI.Xaml.Controls.Canvas.SetTop(ButtonImage, _defaultHeight);
+        Microsoft.UI.Xaml.Controls.Canvas.SetTop(ButtonImage, _defaultTop);
     }
     
     private static void OnCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -104,17 +104,17 @@ public partial class IconButton : UserControl
         ExecuteCommand();
     }
     
-    private double _defaultHeight;
+    private double _defaultTop;
     
     protected void SetPressed(bool pressed)
     {
-        _defaultHeight = pressed ? -MoveY * 2: 0;
+        _defaultTop = pressed ? -MoveY * 2: 0;
     }
 
     public void Release()
     {
-        _defaultHeight = 0;
-        Microsoft.UI.Xaml.Controls.Canvas.SetTop(ButtonImage, _defaultHeight);
+        _defaultTop = 0;
+        Microsoft.UI.Xaml.Controls.Canvas.SetTop(ButtonImage, _defaultTop);
     }
 
     protected virtual void ButtonItself_OnPointerCaptureLost(object sender, PointerRoutedEventArgs e)

@@ -65,7 +65,7 @@ public partial class PrevButtonWithBorder : UserControl
     /// <summary>
     /// 将按钮设置为禁用状态
     /// </summary>
-    private void SetDisable()
+    private void SetDisabled()
     {
         ButtonItself.IsEnabled = false;
         Canvas.SetTop(ButtonImage, -_moveY*2);
@@ -74,7 +74,7 @@ public partial class PrevButtonWithBorder : UserControl
     /// <summary>
     /// 将按钮设置为可用状态
     /// </summary>
-    private void SetAble()
+    private void SetEnabled()
     {
         ButtonItself.IsEnabled = true;
         Canvas.SetTop(ButtonImage, 0);
@@ -120,8 +120,8 @@ public partial class PrevButtonWithBorder : UserControl
             
             return;
         if (cmd.CanExecute(null))
-            SetAble();
+            SetEnabled();
         else
-            SetDisable();
+            SetDisabled();
     }
 }

@@ -312,7 +312,7 @@ namespace GarsaTec.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Download files will be deleted. Proceed?.
         /// </summary>
-        public static string AskDelteFile {
+        public static string AskDeleteFile {
             get {
                 return ResourceManager.GetString("Download files will be deleted. Proceed?", resourceCulture);
             }
@@ -735,9 +735,9 @@ namespace GarsaTec.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Restart NEST.
         /// </summary>
-        public static string RelaunchIxmeVel {
+        public static string RelaunchNest {
             get {
-                return ResourceManager.GetString("RelaunchIxmeVel", resourceCulture);
+                return ResourceManager.GetString("RelaunchNest", resourceCulture);
             }
         }
         

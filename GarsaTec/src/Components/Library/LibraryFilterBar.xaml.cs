@@ -15,7 +15,7 @@ public sealed partial class LibraryFilterBar : UserControl
 {
     private LibraryFilterBarViewModel? _viewModel;
 
-    // 4.3 ライブラリ画面上のフィルターボタンのフィールド名
+    // ライブラリ画面上のフィルターボタンのフィールド名
     private readonly FilterButtonFieldEnum[] _fields =
     [
         FilterButtonFieldEnum.All, FilterButtonFieldEnum.Game, FilterButtonFieldEnum.Comic,
@@ -66,7 +66,7 @@ public sealed partial class LibraryFilterBar : UserControl
         }
     }
 
-    // 4.3.2 ライブラリ画面上のフィルターボタンの作成
+    // ライブラリ画面上のフィルターボタンの作成
     public void SetButtons(FilterButtonFieldEnum[] fields)
     {
         var fieldNumber = fields.Length;

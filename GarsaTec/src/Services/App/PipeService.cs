@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml;
 using NLog;
+using GarsaTec.Constants;
 using GarsaTec.Utilities;
 
 namespace GarsaTec.Services.App;
@@ -33,7 +34,7 @@ public class PipeService
                     Logger.Debug("パイプ受信側: 読込開始");
                     string? receivedString = await reader.ReadLineAsync();
 
-                    if (receivedString == "activate")
+                    if (receivedString == ConstantValues.ProcessActivateString)
                     {
                         ((GarsaTec.App)Application.Current).RequestActivationFromAnotherProcess();
                     }

@@ -82,7 +82,7 @@ public sealed class ContentDialogBridgeDialogs(Func<XamlRoot> getXamlRoot) : IBr
         BridgeText.AlreadyInDownloadList => Resources.AlreadyInDownloadList,
         BridgeText.AnErrorHasOccurred => Resources.AnErrorHasOccurred,
         BridgeText.AskDeleteCacheFolder => Resources.AskDeleteCacheFolder,
-        BridgeText.AskDeleteFile => Resources.AskDelteFile,
+        BridgeText.AskDeleteFile => Resources.AskDeleteFile,
         BridgeText.AskIssuesCaused => Resources.AskIssuesCaused,
         BridgeText.AskClearAllCache => Resources.AskClearAllCache,
         BridgeText.CanceledNormalSetup => Resources.CanceledNormalSetup,

@@ -74,7 +74,7 @@ namespace GarsaTec.Services.WebView
         /// <summary>
         /// 割り当てが要る面だけ、内側の正本フォルダを仮想ホストへ割り当てる。
         /// </summary>
-        /// <param name="webView">ウェブビューツー1台</param>
+        /// <param name="webView">WebView2 1台</param>
         /// <param name="kind">誰の面か</param>
         public static void MapInnerHtml(CoreWebView2 webView, WebViewKind kind)
         {
@@ -83,14 +83,14 @@ namespace GarsaTec.Services.WebView
                 return;
             }
             webView.SetVirtualHostNameToFolderMapping(
-                "nest.example", InnerHtmlFolder,
-                CoreWebView2HostResourceAccessKind.DenyCors);
+                ConstantValues.InnerHtmlDomain, InnerHtmlFolder,
+                VirtualHostPolicy.AccessKind);
         }
 
         /// <summary>
-        /// ウェブビューツーに遷移・新しい窓・ダウンロード・権限要求のガードを掛ける。
+        /// WebView2に遷移・新しい窓・ダウンロード・権限要求のガードを掛ける。
         /// </summary>
-        /// <param name="webView">ウェブビューツー1台</param>
+        /// <param name="webView">WebView2 1台</param>
         /// <param name="kind">誰の面か</param>
         /// <param name="routing">戻りの口。枠内で遷移する面では要る</param>
         /// <exception cref="System.ArgumentNullException">枠内で遷移する面で<paramref name="routing"/>がnullのとき。</exception>
@@ -170,11 +170,11 @@ namespace GarsaTec.Services.WebView
         }
 
         /// <summary>
-        /// ウェブビューツーのブリッジを配線する。窓が閉じたら受け取りを外す。
+        /// WebView2のブリッジを配線する。窓が閉じたら受け取りを外す。
         /// </summary>
         /// <param name="window">枠</param>
-        /// <param name="webView">ウェブビューツー</param>
-        /// <param name="dispatcher">板の畳</param>
+        /// <param name="webView">WebView2</param>
+        /// <param name="dispatcher">ブリッジのディスパッチャー</param>
         public static void AttachBridge(Microsoft.UI.Xaml.Window window, CoreWebView2 webView, BridgeDispatcher dispatcher)
         {
             var subscription = dispatcher.Connect(ObserveWebMessages(webView));
@@ -184,7 +184,7 @@ namespace GarsaTec.Services.WebView
         /// <summary>
         /// WebView2の受け取りを観測する。
         /// </summary>
-        /// <param name="webView">ウェブビューツー</param>
+        /// <param name="webView">WebView2</param>
         /// <returns>受け取った包みの流れ</returns>
         private static IObservable<BridgeWebMessage> ObserveWebMessages(CoreWebView2 webView)
         {

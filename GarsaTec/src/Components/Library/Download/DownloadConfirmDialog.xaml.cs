@@ -62,7 +62,7 @@ public sealed partial class DownloadConfirmDialog : ContentDialog
         ContentFileSizeText.Text = FormatBytes.Execute(contentFileSize);
     }
 
-    public void SetCacheFreeDiskSize(DiskFreeSpace diskFreeSpace)
+    public void SetFreeDiskSize(DiskFreeSpace diskFreeSpace)
     {
         var freeSpaceText =
             $"{FormatBytes.Execute(diskFreeSpace.FreeSpace)} ({diskFreeSpace.Drive.DriveLetter})";

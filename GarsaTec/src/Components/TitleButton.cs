@@ -62,7 +62,7 @@ public class TitleButton : Button
         var titleButton = (TitleButton)d;
 
         // 在此处更新按钮的字体颜色
-        titleButton.Foreground = (Microsoft.UI.Xaml.Media.Brush)ColorBrushConverter.FromColorString((bool)e.NewValue ? "#2C9AF9" : "#6C7C8C");
+        titleButton.Foreground = ColorBrushConverter.FromColorString((bool)e.NewValue ? "#2C9AF9" : "#6C7C8C");
     }
     
     /// <summary>
