@@ -18,7 +18,7 @@ public sealed class LoginWindowViewModel
     private readonly LoginWindowDependencies _deps;
     private readonly List<WebViewHistory> _histories = [];
 
-    private bool _moveHistory;
+    private bool _isMovingHistory;
     private bool _isLanguageSelectionOpen;
 
     public int Index { get; private set; } = -1;
@@ -44,7 +44,7 @@ public sealed class LoginWindowViewModel
     {
         _histories.Clear();
         Index = -1;
-        _moveHistory = false;
+        _isMovingHistory = false;
         Navigation.CanGoBack = false;
 
         var uri = _deps.AuthorizationFlow.CreateAuthorizationUri(
@@ -98,7 +98,7 @@ public sealed class LoginWindowViewModel
     {
         var currentUri = _deps.AuthorizationFlow.RemoveAuthorizationValues(source);
 
-        if (!_moveHistory && Index != -1 && _histories[Index].WebViewUri != currentUri)
+        if (!_isMovingHistory && Index != -1 && _histories[Index].WebViewUri != currentUri)
         {
             if (Index != _histories.Count - 1)
             {
@@ -115,18 +115,18 @@ public sealed class LoginWindowViewModel
             Index++;
         }
 
-        _moveHistory = false;
+        _isMovingHistory = false;
         Navigation.CanGoBack = Index != 0;
     }
 
     public void GoBack()
     {
-        if (Index <= 0 || _moveHistory)
+        if (Index <= 0 || _isMovingHistory)
         {
             return;
         }
 
-        _moveHistory = true;
+        _isMovingHistory = true;
         Index--;
 
         _messenger.Send(new NavigateLoginHistoryRequestedMessage(_histories[Index].WebViewUri));

@@ -78,13 +78,13 @@ public partial class MainWindowViewModel(
 
 		if (!IsMovingHistory && Index != -1)
 		{
-			var moveToLast = Index != _histories.Count - 1;
+			var hasForwardHistory = Index != _histories.Count - 1;
 			if (_histories[Index].WebViewUri == url)
 			{
 				IsMovingHistory = false;
 				return;
 			}
-			if (moveToLast)
+			if (hasForwardHistory)
 				_histories.RemoveRange(Index + 1, _histories.Count - Index - 1);
 
 			_histories.Add(new() { WebViewTab = tab, WebViewUri = url });
