@@ -54,13 +54,13 @@ public partial class App : Application
     private readonly SerialDisposable _downloadPipelineSubscriptions = new();
     private CancellationTokenSource _pipeServerCancellation = new();
     internal GarsaTec.Services.Analytics.IFirebaseAnalyticsService? _firebaseAnalytics;
-    private bool hasSid;
+    private bool _hasSid;
     private Window? _downloadWindow;
-    private Window? _lWindow;
-    private Window? _mWindow;
+    private Window? _loginWindow;
+    private Window? _mainWindow;
     private ProductAdditionalInfoService? _productAdditionalInfoServiceOrNull;
     private DownloadPipeline? _downloadPipelineOrNull;
-    private UpdateService _UpdateService = new();
+    private UpdateService _updateService = new();
     private UpdateVersionInfo? _updateVersionInfo;
     private Window? _updateWindow;
     private Dictionary<string, string>? _workTypeDictionary;
@@ -140,7 +140,7 @@ public partial class App : Application
         _firebaseAnalytics = ApiClients.Get<GarsaTec.Services.Analytics.IFirebaseAnalyticsService>();
 
         _sidService.TryGetWithRetry(out var sid, 3, 500);
-        hasSid = !string.IsNullOrEmpty(sid);
+        _hasSid = !string.IsNullOrEmpty(sid);
 
         // 旧既定の向き先に残っているデータを、書き込める時だけ新しい既定へ引き継ぐ。
         MigrateLegacyDefaultDirectories();
@@ -285,8 +285,8 @@ public partial class App : Application
                 _bottomBar?.DownloadProgressGrid.DeactivateSpinner();
                 break;
             case DownloadPipelineNotice.AllTasksFinished:
-                if (_mWindow != null)
-                    WakeUpWindow.Show(WindowNative.GetWindowHandle(_mWindow));
+                if (_mainWindow != null)
+                    WakeUpWindow.Show(WindowNative.GetWindowHandle(_mainWindow));
                 break;
             case DownloadPipelineNotice.WorkExtracted extracted:
                 OnWorkExtracted(extracted.Work);
@@ -305,7 +305,7 @@ public partial class App : Application
         var info = ProductRecords.GetReloaded(downloadWorkTask.DownloadWork.WorkNumber);
         if (info == null) return;
 
-        (_mWindow as MainWindow)?.LibraryOutbound.Post(AdditionalInfoBridge.GetBridgeMessage(info));
+        (_mainWindow as MainWindow)?.LibraryOutbound.Post(AdditionalInfoBridge.GetBridgeMessage(info));
     }
 
     private void OnWorkCompleted(DownloadWorkTask downloadWorkTask)
@@ -380,25 +380,25 @@ public partial class App : Application
     {
         try
         {
-            (_mWindow as MainWindow)?.ForceClose();
+            (_mainWindow as MainWindow)?.ForceClose();
         }
         catch (Exception e)
         {
             Logger.Warn(e, "起動の途中で開いたメイン画面を閉じられませんでした");
         }
 
-        _mWindow = null;
+        _mainWindow = null;
 
         try
         {
-            _lWindow?.Close();
+            _loginWindow?.Close();
         }
         catch (Exception e)
         {
             Logger.Warn(e, "起動の途中で開いたログイン画面を閉じられませんでした");
         }
 
-        _lWindow = null;
+        _loginWindow = null;
     }
 
     private string LaunchFailureMessage()
@@ -424,7 +424,7 @@ public partial class App : Application
 
     private async Task<bool> CheckUpdate()
     {
-        var updateVersionInfo = await _UpdateService.CheckUpdate();
+        var updateVersionInfo = await _updateService.CheckUpdate();
         _updateVersionInfo = updateVersionInfo;
         if (!updateVersionInfo.HasUpdate) return false;
 
@@ -440,26 +440,26 @@ public partial class App : Application
         {
             if (_cacheDirectoryService.TryGet(out var cacheValue))
             {
-                var medium = LegacyDirectoryMigration.ResolveCacheDirectory(cacheValue,
+                var newPath = LegacyDirectoryMigration.ResolveCacheDirectory(cacheValue,
                     CacheDirectoryService.LegacyDefaultPath, CacheDirectoryService.DefaultPath);
-                if (medium != null)
+                if (newPath != null)
                 {
-                    CreateDirectory.create(medium);
-                    _cacheDirectoryService.Set(medium);
-                    Logger.Info($"ダウンロードキャッシュの既定パスを移行しました: {cacheValue} -> {medium}");
+                    CreateDirectory.create(newPath);
+                    _cacheDirectoryService.Set(newPath);
+                    Logger.Info($"ダウンロードキャッシュの既定パスを移行しました: {cacheValue} -> {newPath}");
                 }
             }
 
             if (_libraryDirectoryService.TryGet(out var libraryValue))
             {
-                var medium = LegacyDirectoryMigration.ResolveLibraryDirectory(libraryValue,
+                var newPath = LegacyDirectoryMigration.ResolveLibraryDirectory(libraryValue,
                     LibraryDirectoryService.LegacyDefaultPath, LibraryDirectoryService.DefaultPath,
                     LegacyDirectoryMigration.HasEntries, LegacyDirectoryMigration.IsWritable);
-                if (medium != null)
+                if (newPath != null)
                 {
-                    CreateDirectory.create(medium);
-                    _libraryDirectoryService.Set(medium);
-                    Logger.Info($"ライブラリの既定パスを移行しました: {libraryValue} -> {medium}");
+                    CreateDirectory.create(newPath);
+                    _libraryDirectoryService.Set(newPath);
+                    Logger.Info($"ライブラリの既定パスを移行しました: {libraryValue} -> {newPath}");
                 }
                 else if (LegacyDirectoryMigration.IsSamePath(libraryValue,
                              LibraryDirectoryService.LegacyDefaultPath))
@@ -483,18 +483,18 @@ public partial class App : Application
 
     private void OpenLoginWindow()
     {
-        _lWindow = new LoginWindow();
-        _lWindow.AppWindow.Resize(new Windows.Graphics.SizeInt32(940, 900));
-        WindowPresenter.Open(_lWindow);
+        _loginWindow = new LoginWindow();
+        _loginWindow.AppWindow.Resize(new Windows.Graphics.SizeInt32(940, 900));
+        WindowPresenter.Open(_loginWindow);
     }
 
     public void OpenMainWindow()
     {
-        if (_mWindow == null)
+        if (_mainWindow == null)
         {
-            _mWindow = new MainWindow();
-            WindowPresenter.Open(_mWindow);
-            _bottomBar = (_mWindow as MainWindow)?.BottomBar;
+            _mainWindow = new MainWindow();
+            WindowPresenter.Open(_mainWindow);
+            _bottomBar = (_mainWindow as MainWindow)?.BottomBar;
             if (_updateVersionInfo?.HasUpdate ?? false) _bottomBar!.ShowInformationBadge();
         }
     }
@@ -504,13 +504,13 @@ public partial class App : Application
     /// </summary>
     public void ShowMainWindow()
     {
-        if (_mWindow == null)
+        if (_mainWindow == null)
         {
             OpenMainWindow();
             return;
         }
 
-        WindowPresenter.ShowAgain(_mWindow);
+        WindowPresenter.ShowAgain(_mainWindow);
     }
 
     /// <summary>
@@ -523,14 +523,14 @@ public partial class App : Application
         {
             try
             {
-                var target = ActivationRequestPolicy.Decide(_mWindow != null, _lWindow != null);
+                var target = ActivationRequestPolicy.Decide(_mainWindow != null, _loginWindow != null);
                 switch (target)
                 {
                     case ActivationTarget.MainWindow:
-                        WindowPresenter.ShowAgain(_mWindow!);
+                        WindowPresenter.ShowAgain(_mainWindow!);
                         break;
                     case ActivationTarget.LoginWindow:
-                        WindowPresenter.Open(_lWindow!);
+                        WindowPresenter.Open(_loginWindow!);
                         break;
                     case ActivationTarget.None:
                         break;
@@ -556,9 +556,9 @@ public partial class App : Application
 
     public void OpenUpdateWindow(bool autoStart = true)
     {
-        if (_cacheDirectoryService.TryGet(out var medium))
+        if (_cacheDirectoryService.TryGet(out var cacheDirectory))
         {
-            if (medium == null)
+            if (cacheDirectory == null)
             {
                 _cacheDirectoryService.Set(CacheDirectoryService.DefaultPath);
                 CreateDirectory.create(CacheDirectoryService.DefaultPath);
@@ -597,15 +597,15 @@ public partial class App : Application
     {
         _firebaseAnalytics?.LogEvent("user_logged_in");
         OpenMainWindow();
-        _lWindow!.Close();
+        _loginWindow!.Close();
     }
 
     public void Logout()
     {
         _firebaseAnalytics?.LogEvent("user_logged_out");
         OpenLoginWindow();
-        (_mWindow as MainWindow)!.ForceClose();
-        _mWindow = null;
+        (_mainWindow as MainWindow)!.ForceClose();
+        _mainWindow = null;
         _bottomBar = null;
     }
 
@@ -618,7 +618,7 @@ public partial class App : Application
 
     public void SetMainWindowWorkDetail(string workId, bool trial)
     {
-        (_mWindow as MainWindow)?.NavigateLibraryWorkPage(workId, trial);
+        (_mainWindow as MainWindow)?.NavigateLibraryWorkPage(workId, trial);
     }
 
     /// <summary>
@@ -695,21 +695,21 @@ public partial class App : Application
         var hasUpdate = await CheckUpdate();
 
         PurchaseListStatus? loginStatus;
-        if (hasSid)
+        if (_hasSid)
             loginStatus = await CheckLoginStatus();
         else
             loginStatus = null;
 
-        if (StartupWindowPolicy.Decide(hasSid, loginStatus) == StartupWindow.Main)
+        if (StartupWindowPolicy.Decide(_hasSid, loginStatus) == StartupWindow.Main)
         {
             OpenMainWindow();
-            (_mWindow as MainWindow)!.HasUpdate = hasUpdate;
+            (_mainWindow as MainWindow)!.HasUpdate = hasUpdate;
             E2EOverrides.ThrowIfLaunchFailureInjected(launchFailurePoint, LaunchFailurePoint.AfterWindow);
         }
         else
         {
             OpenLoginWindow();
-            (_lWindow as LoginWindow)!.HasUpdate = hasUpdate;
+            (_loginWindow as LoginWindow)!.HasUpdate = hasUpdate;
             E2EOverrides.ThrowIfLaunchFailureInjected(launchFailurePoint, LaunchFailurePoint.AfterWindow);
         }
     }

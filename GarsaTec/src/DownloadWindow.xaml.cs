@@ -93,7 +93,7 @@ public partial class DownloadWindow : Window, IActivationSetup
     public void ApplyActivationSetup()
     {
         var appWindow = this.GetCurrentApplicationWindow();
-        appWindow.SetIcon("Assets\\icon_win.ico");
+        appWindow.SetIcon(ConstantValues.WindowIcon);
 
         if (!appWindow.IsVisible || !_setSize)
         {
@@ -116,7 +116,7 @@ public partial class DownloadWindow : Window, IActivationSetup
             return;
         }
 
-        var window = new Models.WindowSize
+        var windowSize = new Models.WindowSize
         {
             Width = appWindow.Size.Width,
             Height = appWindow.Size.Height,
@@ -125,7 +125,7 @@ public partial class DownloadWindow : Window, IActivationSetup
             WindowState = ((OverlappedPresenter)appWindow.Presenter).State
         };
 
-        _downloadWindowSizeService.Set(window);
+        _downloadWindowSizeService.Set(windowSize);
     }
 
     private void DownloadWindow_Changed(AppWindow sender, AppWindowChangedEventArgs e)

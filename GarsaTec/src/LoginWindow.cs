@@ -7,6 +7,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.Web.WebView2.Core;
 using GarsaTec.Bridges.Dispatch;
 using GarsaTec.Components;
+using GarsaTec.Constants;
 using GarsaTec.Services.App;
 using GarsaTec.Services.WebView;
 using GarsaTec.Utilities;
@@ -68,15 +69,13 @@ public partial class LoginWindow: IActivationSetup
                 Properties.Resources.ApplicationUpdate, Properties.Resources.NewVersionIsAvailable,
                 onPrimaryButtonClick: () =>
                 {
-                    var app = (App)Application.Current;
-                    app.OpenUpdateWindow(true);
+                    ((App)Application.Current).OpenUpdateWindow(true);
                 }));
 
         _messenger.Register<LoginWindow, CompleteLoginRequestedMessage>(this,
             static (_, _) =>
             {
-                var app = (App)Application.Current;
-                app.Login();
+                ((App)Application.Current).Login();
             });
     }
 
@@ -87,9 +86,9 @@ public partial class LoginWindow: IActivationSetup
 
     public void ApplyActivationSetup()
     {
-        var windowId = WinRT.Interop.WindowNative.GetWindowHandle(this);
-        var window = AppWindow.GetFromWindowId(Microsoft.UI.Win32Interop.GetWindowIdFromWindow(windowId));
-        window.SetIcon(@"Assets\icon_win.ico");
+        var hWnd = WinRT.Interop.WindowNative.GetWindowHandle(this);
+        var appWindow = AppWindow.GetFromWindowId(Microsoft.UI.Win32Interop.GetWindowIdFromWindow(hWnd));
+        appWindow.SetIcon(ConstantValues.WindowIcon);
     }
 
 

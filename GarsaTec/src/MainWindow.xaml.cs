@@ -100,7 +100,7 @@ public partial class MainWindow : IActivationSetup, ILibraryWindowHost
         // カテゴリのボタンはフィルターのボタンで出し入れする
         LibraryFilterBar.CategoryButtonGrid.Visibility = Visibility.Collapsed;
         BottomBar.SetAppVersionText(VersionService.Get());
-        TrayIconView.TaskbarIcon.Icon = new System.Drawing.Icon(Path.Combine(AppContext.BaseDirectory, @"Assets\icon_win.ico"));
+        TrayIconView.TaskbarIcon.Icon = new System.Drawing.Icon(Path.Combine(AppContext.BaseDirectory, ConstantValues.WindowIcon));
 
         LibraryOutbound = WebViewBridgeOutbound.Create(MainWebView, nameof(MainWindow));
         _dialogs = new ContentDialogBridgeDialogs(() => Content.XamlRoot);
@@ -218,7 +218,7 @@ public partial class MainWindow : IActivationSetup, ILibraryWindowHost
     /// <summary>アイコンを付け、初めて見える時に保存した大きさと位置(画面内にある時だけ)へ戻す。</summary>
     public void ApplyActivationSetup()
     {
-        AppWindow.SetIcon(@"Assets\icon_win.ico");
+        AppWindow.SetIcon(ConstantValues.WindowIcon);
 
         if (!AppWindow.IsVisible || !_setSize)
         {

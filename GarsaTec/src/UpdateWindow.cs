@@ -130,7 +130,7 @@ public partial class UpdateWindow : Window, IActivationSetup
         var hWnd = WindowNative.GetWindowHandle(this);
         var windowId = Microsoft.UI.Win32Interop.GetWindowIdFromWindow(hWnd);
         var appWindow = Microsoft.UI.Windowing.AppWindow.GetFromWindowId(windowId);
-        appWindow.SetIcon(@"Assets\icon_win.ico");
+        appWindow.SetIcon(ConstantValues.WindowIcon);
     }
 
     /// <summary>
