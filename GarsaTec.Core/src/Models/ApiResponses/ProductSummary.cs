@@ -55,7 +55,7 @@ public class ProductSummary
     public string? AffiliateMemberLabel { get; set; }
 
     [JsonPropertyName("aff_maker_label")]
-    public string? AffiliateMakerLable { get; set; }
+    public string? AffiliateMakerLabel { get; set; }
 
     [JsonPropertyName("is_member")]
     public bool? IsMember { get; set; }

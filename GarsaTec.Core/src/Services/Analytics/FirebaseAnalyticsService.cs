@@ -101,11 +101,10 @@ public class FirebaseAnalyticsService : IFirebaseAnalyticsService
         {
             PropertyNamingPolicy = JsonNamingPolicy.CamelCase
         });
-        var url = _endpointUrl;
         var content = new StringContent(json, Encoding.UTF8, "application/json");
 
         Logger.Debug($"Firebase イベント送信中: {eventName}");
-        var response = await _httpClient.PostAsync(url, content);
+        var response = await _httpClient.PostAsync(_endpointUrl, content);
 
         if (response.IsSuccessStatusCode)
         {

@@ -7,5 +7,5 @@ public interface IProductDetailService
 {
     Task<ProductDetail[]?> Execute(string workId,
         Constants.LanguageEnum.LanguageEvnelinEnum locale = Constants.LanguageEnum.LanguageEvnelinEnum.ja_JP,
-        string fieldList = "", bool isAna = false);
+        string fields = "", bool isAna = false);
 }

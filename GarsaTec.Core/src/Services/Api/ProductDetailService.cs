@@ -21,8 +21,7 @@ public class ProductDetailService : IProductDetailService
 
     public ProductDetailService(HttpClient httpClient)
     {
-        var field = ",";
-        _defaultFields = string.Join(field, ["age_category", "dl_format", "file_type", "intro_s", "machine", "options", "regist_date", "work_name", "work_name_kana", "work_type", "maker_id", "maker_name", "site_id", "image_main", "image_thum", "contents_file_size", "is_reserve_work", "workno", "contents_with_url", "os_types", "sales_date", "inservice", "on_sale"]);
+        _defaultFields = string.Join(",", ["age_category", "dl_format", "file_type", "intro_s", "machine", "options", "regist_date", "work_name", "work_name_kana", "work_type", "maker_id", "maker_name", "site_id", "image_main", "image_thum", "contents_file_size", "is_reserve_work", "workno", "contents_with_url", "os_types", "sales_date", "inservice", "on_sale"]);
         this._httpClient = httpClient;
     }
 

@@ -28,13 +28,13 @@ public class ProductRevisionService : IProductRevisionService
         {
             var request = new HttpRequestMessage(HttpMethod.Post, ApiPath.Relative("/maniax/product/revision/ajax"));
             request.Headers.UserAgent.Add(new ProductInfoHeaderValue("EvneLinNest", VersionService.Get() ?? ""));
-            var cook = new System.Collections.Generic.Dictionary<string, string>
+            var parameters = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "act", "show" },
                 { "product_id", workId },
                 { "page", page.ToString() }
             };
-            request.Content = new FormUrlEncodedContent(cook);
+            request.Content = new FormUrlEncodedContent(parameters);
             var response = await this._httpClient.SendAsync(request);
             return response.IsSuccessStatusCode
                 ? JsonSerializer.Deserialize<ProductRevisionResponse>(TrimHtmlComment.Replace(await response.Content.ReadAsStringAsync()))

@@ -20,8 +20,7 @@ public class ReleaseNoteService(HttpClient httpClient) : IReleaseNoteService
             var httpResponseMessage = await _httpClient.SendAsync(request);
             if (httpResponseMessage.StatusCode == HttpStatusCode.OK)
             {
-                var response = await httpResponseMessage.Content.ReadAsStringAsync();
-                return response;
+                return await httpResponseMessage.Content.ReadAsStringAsync();
             }
 
             return "";

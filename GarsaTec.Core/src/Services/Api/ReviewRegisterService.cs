@@ -28,8 +28,7 @@ public class ReviewRegisterService(HttpClient httpClient) : IReviewRegisterServi
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
-                var result = JsonSerializer.Deserialize<ReviewRegisterResponse>(content);
-                return result;
+                return JsonSerializer.Deserialize<ReviewRegisterResponse>(content);
             }
 
             return null;

@@ -29,8 +29,7 @@ public class ReviewService(HttpClient httpClient) : IReviewService
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
-                var result = JsonSerializer.Deserialize<ReviewResponse>(content);
-                return result;
+                return JsonSerializer.Deserialize<ReviewResponse>(content);
             }
 
             return null;

@@ -27,8 +27,7 @@ public class WorkTypeService(HttpClient httpClient) : IWorkTypeService
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
-                var result = JsonSerializer.Deserialize<WorkTypeResponse>(content);
-                return result;
+                return JsonSerializer.Deserialize<WorkTypeResponse>(content);
             }
 
             return null;

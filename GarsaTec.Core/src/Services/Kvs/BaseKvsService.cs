@@ -6,12 +6,12 @@ namespace GarsaTec.Services.Kvs
     /// <summary>
     /// KVSサービスのベースクラス
     /// </summary>
-    public abstract partial class BaseKvsService(string key, IKeyValueRepository kvr)
+    public abstract partial class BaseKvsService(string key, IKeyValueRepository repository)
     {
         /// <summary>
         /// KVSリポジトリ
         /// </summary>
-        private readonly IKeyValueRepository _kvr = kvr;
+        private readonly IKeyValueRepository _repository = repository;
 
         /// <summary>
         /// KVSキー
@@ -24,7 +24,7 @@ namespace GarsaTec.Services.Kvs
         /// <returns>値</returns>
         public virtual string? Get()
         {
-            _kvr.TryGetValue(_key, out string? value);
+            _repository.TryGetValue(_key, out string? value);
             return value;
         }
 
@@ -35,7 +35,7 @@ namespace GarsaTec.Services.Kvs
         /// <returns>存在すればtrue</returns>
         public bool TryGet(out string? value)
         {
-            return _kvr.TryGetValue(_key, out value);
+            return _repository.TryGetValue(_key, out value);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace GarsaTec.Services.Kvs
         {
             for (int i = 1; ; i++)
             {
-                if (_kvr.TryGetValue(_key, out value))
+                if (_repository.TryGetValue(_key, out value))
                 {
                     return true;
                 }
@@ -69,7 +69,7 @@ namespace GarsaTec.Services.Kvs
         /// <returns>true:成功する false:失敗</returns>
         public bool Set(string value)
         {
-            return _kvr.SetValue(_key, value);
+            return _repository.SetValue(_key, value);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace GarsaTec.Services.Kvs
         /// </summary>
         protected void SetDeferred(string value)
         {
-            _kvr.SetValueDeferred(_key, value);
+            _repository.SetValueDeferred(_key, value);
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace GarsaTec.Services.Kvs
         /// </summary>
         public virtual void Delete()
         {
-            _kvr.DeleteValue(_key);
+            _repository.DeleteValue(_key);
         }
     }
 }

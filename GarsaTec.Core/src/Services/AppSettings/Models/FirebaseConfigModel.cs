@@ -12,7 +12,7 @@ public class FirebaseConfigModel
 
     public bool Enabled { get; set; } = true;
 
-    // "Hashed" (default) or "Client".
+    // "Hashed" (default) or "Raw".
     public string ClientIdMode { get; set; } = "Hashed";
 
     // Whether search keywords may be sent. Off by default.
