@@ -5,9 +5,9 @@ using System.Reactive.Disposables;
 namespace GarsaTec.Utilities;
 
 /// <summary>
-/// Posts actions to the thread identified by <paramref name="post"/>.
-/// When the due time is reached, it falls back From a delay <see cref="DefaultScheduler.Instance"/>
-/// to the "post" thread for execution.
+/// Posts actions to the thread that the constructor's <c>post</c> delegate runs them on.
+/// A delayed action waits on <see cref="DefaultScheduler.Instance"/> until its due time,
+/// then is posted to that thread.
 /// </summary>
 public sealed class PostingScheduler : LocalScheduler
 {
